@@ -3,7 +3,7 @@ using Core.Ads;
 using Core.Audio;
 using Core.Localisation;
 using Core.Utils;
-using Evrario.Market;
+using Kanga.Market;
 using Quests;
 using TMPro;
 using TwoBallsServerObject;

@@ -97,7 +97,7 @@ public class ScrollViewHelpers : MonoBehaviour
     }
 
 
-    public void SnapToSiblingIndex(int index, int totalCells, float scrollCenterOffset)
+    public void SnapToSiblingIndex(int index, int totalCells, float scrollCenterOffset = 0)
     {
         float index2 = (float)index;
         float totalCells2 = totalCells;

@@ -1,6 +1,6 @@
-using Evrario.Utils;
+using Kanga.Utils;
 
-public class TwoBallsSaveManager : EvrarioSaveDataManager
+public class TwoBallsSaveManager : KangaSaveDataManager
 {
 	public static TwoBallsSaveManager Instance
 	{
@@ -14,7 +14,8 @@ public class TwoBallsSaveManager : EvrarioSaveDataManager
     {
         base.CreateBuckets();
 
-        // Adds the progress bucket to the base buckets, so progress is saved with the others.
+        // Adds the gameplay and progress buckets to the base buckets, so they are saved with the others.
+        m_buckets.Add(new BucketGameplay());
         m_buckets.Add(new BucketProgress());
     }
 }

@@ -27,7 +27,7 @@ public class TwoBallsServer : Server
         // Type names here must match the server's object type strings, or documents of that type
         // are not built as these classes.
         ServerObjectFactory.RegisterType<TwoBallsGameSettings>("game");
-        ServerObjectFactory.RegisterType<Level>("twoballs_level");
+        ServerObjectFactory.RegisterType<TwoBallsServerObject.Level>("twoballs_level");
         ServerObjectFactory.RegisterType<Palette>("palette");
     }
 

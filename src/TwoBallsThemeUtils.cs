@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Core.Utils;
-using Evrario;
-using Evrario.Market;
+using Kanga;
+using Kanga.Market;
 using Quests;
-using EvrarioObjects;
+using KangaObjects;
 using Core.Analytics;
 
 /// <summary>

@@ -5,10 +5,10 @@ using System;
 using Core.Localisation;
 using TMPro;
 using Quests;
-using EvrarioObjects;
-using Evrario;
+using KangaObjects;
+using Kanga;
 using Core.Ads;
-using Evrario.Market;
+using Kanga.Market;
 using Core.Audio;
 
 public class UnlockRequirement : MonoBehaviour
@@ -100,7 +100,7 @@ public class UnlockRequirement : MonoBehaviour
 		}
 		else
 		{
-			EvrarioObjects.InventoryItem item = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_cellData.itemAccessor.clientID);
+			KangaObjects.InventoryItem item = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_cellData.itemAccessor.clientID);
 			// No quest for the item falls through to the default "already available" state below.
 			Quest quest = QuestSystem.Instance.GetQuestByRewardResourceCode(item.code, true);
 			if (quest != null)
@@ -206,7 +206,7 @@ public class UnlockRequirement : MonoBehaviour
 	
 	private void TryRewardTheme()
 	{
-		EvrarioObjects.InventoryItem itemToUnlock = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_cellData.itemAccessor.clientID);
+		KangaObjects.InventoryItem itemToUnlock = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_cellData.itemAccessor.clientID);
 		SaveDataManager.SetString("LAST_INV_ITEM_UNLOCKED_CLIENT_ID", itemToUnlock.clientID);
 		
 		int videosWatched = 0;

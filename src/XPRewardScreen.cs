@@ -3,12 +3,12 @@ using UnityEngine.UI;
 using Core.Localisation;
 using Core.Utils;
 using Core.XP;
-using EvrarioObjects;
-using Evrario.Market;
+using KangaObjects;
+using Kanga.Market;
 using Core.Analytics;
 using Core.Ads;
 using Core.Audio;
-using Evrario;
+using Kanga;
 
 /// <summary>
 /// Reward flow: intro, attract loop, the player taps to open, then chooses equip, later, reroll or
@@ -59,7 +59,7 @@ public class XPRewardScreen : UI.Screen
 	private GameObject m_buttonsGroup;
 	protected System.Action m_closeCallback;
 
-	private EvrarioObjects.InventoryItem m_item;
+	private KangaObjects.InventoryItem m_item;
 	private InventoryItemAccessor	m_itemInfo;
 	private bool           m_rerolled;
 	private bool           m_didEquip;
@@ -98,7 +98,7 @@ public class XPRewardScreen : UI.Screen
 	/// SetBoxColour must be called before this, because the reveal animation is picked by
 	/// m_boxColour here. A null item means XPManager chooses the reward.
 	/// </summary>
-	public virtual void Config(System.Action closeScreenCallBack, EvrarioObjects.InventoryItem itemToGivePlayer = null, bool shouldEquipBeFree = false, bool showRerollButton = true)
+	public virtual void Config(System.Action closeScreenCallBack, KangaObjects.InventoryItem itemToGivePlayer = null, bool shouldEquipBeFree = false, bool showRerollButton = true)
 	{
 		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;

@@ -1,7 +1,7 @@
 using Core.Utils;
-using EvrarioObjects;
+using KangaObjects;
 using UnityEngine;
-using Evrario;
+using Kanga;
 
 
 namespace UI
