@@ -244,7 +244,7 @@ public class Ball : BaseBehaviour {
 	void BallCollided(){
         // The guard makes a second hit during invulnerability or after death a no-op, so GameOver
         // is sent once per life.
-        if (!m_invulnerable && !m_dead)
+        if (!m_invulnerable && !m_dead && !TwoBallsDebugPage.PlayerInvincible)
 		{ 
 			if (m_rb) {
 				m_rb.isKinematic = false;

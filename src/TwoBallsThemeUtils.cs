@@ -134,10 +134,9 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
 
             if (!string.IsNullOrEmpty(freeTrialClientID))
             {
-                // Re-entering the trial overwrites PREVIOUS_SKIN_BEFORE_TRIAL with the skin
-                // equipped now, which is the trial skin itself if it was still equipped when the
-                // game closed.
-                EquipTryTrialSkin(freeTrialClientID);
+                // Equipped directly, not through EquipTryTrialSkin, so PREVIOUS_SKIN_BEFORE_TRIAL
+                // keeps the skin from before the trial.
+                EquipItem(freeTrialClientID);
             }
         }
     }

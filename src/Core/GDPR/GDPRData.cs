@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Core.GDPR
+{
+    public class GDPRData : ScriptableObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Kanga
+{
+    public class AuthDetails
+    {
+        public string authGameId;
+    }
+}

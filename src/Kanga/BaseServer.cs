@@ -1,0 +1,17 @@
+namespace Kanga
+{
+    public class BaseServer
+    {
+        private string m_requestGroup;
+
+        public BaseServer(RequestBaseBehaviour requestBehaviour)
+        {
+            m_requestGroup = requestBehaviour != null ? requestBehaviour.name : GetType().Name;
+        }
+
+        protected string GetRequestGroup()
+        {
+            return m_requestGroup;
+        }
+    }
+}

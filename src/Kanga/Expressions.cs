@@ -1,0 +1,7 @@
+namespace Kanga.ServerExpressions
+{
+}
+
+namespace Kanga.UnityExpressions
+{
+}

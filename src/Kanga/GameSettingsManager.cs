@@ -1,0 +1,34 @@
+using System;
+using Core.Utils;
+using KangaObjects;
+
+namespace Kanga
+{
+    public class GameSettingsManager : MonoSingleton<GameSettingsManager>
+    {
+        protected GameSettings m_gameSettings;
+
+        protected override void Init()
+        {
+            base.Init();
+            Initialize();
+
+            GameSettings serverSettings = (GameSettings)Activator.CreateInstance(m_gameSettings.GetType());
+            serverSettings.Populate(Server.Instance.GetDocuments("game")[0]);
+            if (m_gameSettings.IsNewer(serverSettings))
+            {
+                m_gameSettings = serverSettings;
+            }
+        }
+
+        protected virtual void Initialize()
+        {
+            m_gameSettings = new GameSettings();
+        }
+
+        public GameSettings GetGameSettings()
+        {
+            return m_gameSettings;
+        }
+    }
+}

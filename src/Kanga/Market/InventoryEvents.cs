@@ -1,0 +1,14 @@
+using System;
+
+namespace Kanga.Market
+{
+    public static class InventoryEvents
+    {
+        public static event Action<bool> InventoryFetched;
+
+        public static void SendInventoryFetched(bool success)
+        {
+            InventoryFetched?.Invoke(success);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Kanga.Market
+{
+    public static class MarketEvents
+    {
+        public static event Action ProductsFetched;
+
+        public static void SendProductsFetched()
+        {
+            ProductsFetched?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Kanga
+{
+    public class RequestBaseBehaviour : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace KangaObjects
+{
+    public class Rarity
+    {
+        public string name;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace KangaRequests
+{
+    public class CacheSearchCriteria
+    {
+        public Type type;
+    }
+}

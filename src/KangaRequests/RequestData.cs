@@ -1,0 +1,9 @@
+using Newtonsoft.Json.Linq;
+
+namespace KangaRequests
+{
+    public class RequestData
+    {
+        public JObject args = new JObject();
+    }
+}

@@ -1,0 +1,11 @@
+namespace SharedSystems
+{
+    public enum Systems
+    {
+        Ads,
+        Analytics,
+        Audio,
+        Server,
+        Quests
+    }
+}

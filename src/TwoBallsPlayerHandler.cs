@@ -1,0 +1,10 @@
+public class TwoBallsPlayerHandler : PlayerHandler
+{
+    public static TwoBallsPlayerHandler Instance
+    {
+        get
+        {
+            return GetTypedInstance<TwoBallsPlayerHandler>();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace UI.Popups
+{
+	public class PopupForceUpgrade : PopupBase
+	{
+	}
+}
