@@ -1,6 +1,5 @@
 // Does Unity's part: the prefabs the editor would hold, built with blank art.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -219,15 +218,14 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// The rotator: two ball containers one unit either side of its centre, ball one on the left.
+    /// The rotator turns as a whole: two ball containers one unit either side of its centre, ball
+    /// one on the left.
     /// </summary>
     public static GameObject Player()
     {
         GameObject root = Engine.CreatePrefab("Player");
-        GameObject rotator = Child(root, "Rotator");
-        GameObject one = Child(rotator, "BallOne", -1f, 0f);
-        GameObject two = Child(rotator, "BallTwo", 1f, 0f);
-        Add<PlayerRotator>(root, "m_rotatorTransform", rotator.transform, "m_ball1Container", one.transform, "m_ball2Container", two.transform);
+        Add<PlayerRotator>(root, "m_rotatorTransform", root.transform,
+            "m_ball1Container", Child(root, "BallOne", -1f, 0f).transform, "m_ball2Container", Child(root, "BallTwo", 1f, 0f).transform);
         return root;
     }
 

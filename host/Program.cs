@@ -42,53 +42,72 @@ public static class Commands
         {
             return;
         }
-        string rest = line.Trim().Substring(words[0].Length).Trim();
+        try
+        {
+            if (Run(words, line.Trim().Substring(words[0].Length).Trim(), output))
+            {
+                Frames(SETTLE_FRAMES);
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        {
+            output.WriteLine("bad command: " + line);
+        }
+    }
+
+    /// <summary>
+    /// Runs one command; false when it takes its own time or only reads.
+    /// </summary>
+    static bool Run(string[] words, string rest, TextWriter output)
+    {
         switch (words[0])
         {
             case "wait":
                 Frames(Mathf.RoundToInt(Number(words[1]) / Engine.FrameTime));
-                return;
+                return false;
             case "hold":
-                Hold(words[1] == "left", Number(words[2]));
-                break;
+                Hold(words[1] == "left" ? 0.25f : words[1] == "right" ? 0.75f : throw new ArgumentException(), Number(words[2]));
+                return true;
             case "press":
                 Press(words[1], words.Length > 2 ? int.Parse(words[2]) : 0, output);
-                break;
+                return true;
             case "click":
-                foreach (EllavioDebugButton button in UnityEngine.Object.FindObjectsOfType<EllavioDebugButton>().Where(b => b.Label == rest))
+                EllavioDebugButton button = UnityEngine.Object.FindObjectsOfType<EllavioDebugButton>().FirstOrDefault(b => b.Label == rest);
+                if (button != null)
                 {
                     button.Press();
+                    return true;
                 }
-                break;
+                output.WriteLine("no debug button " + rest);
+                return false;
             case "type":
-                int split = rest.LastIndexOf(' ');
-                foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => f.name == rest.Substring(0, split)))
+                string label = rest.Substring(0, rest.LastIndexOf(' '));
+                InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == label);
+                if (field != null)
                 {
-                    field.text = rest.Substring(split + 1);
+                    field.text = rest.Substring(label.Length + 1);
                     field.onEndEdit.Invoke(field.text);
+                    return true;
                 }
-                break;
+                output.WriteLine("no debug field " + label);
+                return false;
             case "pause":
             case "resume":
                 Engine.SendApplicationPause(words[0] == "pause");
-                break;
+                return true;
             case "offline":
-                Application.internetReachability = NetworkReachability.NotReachable;
-                break;
             case "online":
-                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-                break;
+                Application.internetReachability = words[0] == "online" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                return true;
             case "ads":
                 AdNetwork.NextMode = (AdNetwork.Mode)Enum.Parse(typeof(AdNetwork.Mode), words[1], true);
-                break;
+                return true;
             case "look":
                 Look(output);
-                return;
-            default:
-                output.WriteLine("unknown command: " + line);
-                return;
+                return false;
         }
-        Frames(SETTLE_FRAMES);
+        output.WriteLine("unknown command: " + string.Join(" ", words));
+        return false;
     }
 
     public static void Frames(int count)
@@ -107,9 +126,9 @@ public static class Commands
     /// <summary>
     /// One finger on the left or right half of the screen: Began, Stationary while held, then Ended.
     /// </summary>
-    static void Hold(bool left, float seconds)
+    static void Hold(float x, float seconds)
     {
-        Vector2 position = new Vector2(UnityEngine.Screen.width * (left ? 0.25f : 0.75f), UnityEngine.Screen.height * 0.5f);
+        Vector2 position = new Vector2(UnityEngine.Screen.width * x, UnityEngine.Screen.height * 0.5f);
         int frames = Math.Max(1, Mathf.RoundToInt(seconds / Engine.FrameTime));
         for (int i = 0; i <= frames; i++)
         {
@@ -131,7 +150,14 @@ public static class Commands
             .Where(t => t.method != null).ToList();
         if (index < targets.Count)
         {
-            targets[index].method.Invoke(targets[index].c, null);
+            try
+            {
+                targets[index].method.Invoke(targets[index].c, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
         }
         else
         {
@@ -168,9 +194,9 @@ public static class Commands
                 .OrderBy(b => b.transform.position.y).Select(Describe)));
         }
         Color background = Camera.main.backgroundColor;
-        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "level {0} | height {1:0.00} | distance {2:0.00} | rotation {3:0} | background #{4:X2}{5:X2}{6:X2}",
+        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "level {0} | height {1:0.00} | distance {2:0.00} | rotation {3} | background #{4:X2}{5:X2}{6:X2}",
             levels.GetCurrentLevelIndex() + 1, player != null ? player.GetRotatorPosition().y : 0f,
-            player != null ? levels.GetPlayerDistanceMovedFactor() : 0f, player != null ? player.GetRotation() : 0f,
+            player != null ? levels.GetPlayerDistanceMovedFactor() : 0f, player != null ? Mathf.RoundToInt(player.GetRotation()) % 360 : 0,
             Mathf.RoundToInt(background.r * 255f), Mathf.RoundToInt(background.g * 255f), Mathf.RoundToInt(background.b * 255f)));
     }
 
@@ -179,7 +205,8 @@ public static class Commands
         Vector3 p = box.transform.position;
         float half = Math.Abs(box.transform.lossyScale.x * box.size.x) / 2f;
         string name = box.CompareTag("Untagged") ? box.name.Replace("(Clone)", "") : box.tag;
-        return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.0}..{2:0.0} at {3:0.0}", name, p.x - half, p.x + half, p.y);
+        int turned = Mathf.RoundToInt(box.transform.rotation.eulerAngles.z) % 180;
+        return string.Format(CultureInfo.InvariantCulture, "{0} {1:0.0}..{2:0.0} at {3:0.0}", name, p.x - half, p.x + half, p.y) + (turned != 0 ? " turned " + turned : "");
     }
 
     static string Describe(GameObject go)

@@ -67,16 +67,17 @@ public static class Scene
         Add<InventoryItemThemeManager>(themes, "m_itemAccessors", accessors);
         themes.SetActive(true);
 
-        GameObject debug = Inactive("DebugMenu");
-        Add<TwoBallsDebug>(debug, "m_debugPage", Engine.CreatePrefab("DebugPage"), "m_pageHolder", Child(debug, "Pages"));
-        debug.SetActive(true);
-
         GameObject audio = Engine.CreatePrefab("AudioManager");
         audio.AddComponent<AudioManager>();
         GameObject bootstrap = Inactive("Bootstrap");
         Add<TwoBallsBootstrap>(bootstrap, "m_audioManager", audio);
         Fill(bootstrap);
         bootstrap.SetActive(true);
+
+        // After the bootstrap, so the debug page reads the AB group the bootstrap sets up.
+        GameObject debug = Inactive("DebugMenu");
+        Add<TwoBallsDebug>(debug, "m_debugPage", Engine.CreatePrefab("DebugPage"), "m_pageHolder", Child(debug, "Pages"));
+        debug.SetActive(true);
     }
 
     static GameObject Inactive(string name)

@@ -38,6 +38,8 @@ namespace Quests
 		internal void Activate(List<Quest> quests)
 		{
 			JObject saved = JObject.Parse(SaveDataManager.GetString(SAVE_KEY, "{}"));
+			m_activeQuests.Clear();
+			m_queuedQuests.Clear();
 
 			foreach (Quest quest in quests)
 			{
