@@ -19,6 +19,8 @@ public static class Scene
         Resources.Register("Screens/SplashScreen", SplashScreen(levelBar));
         Resources.Register("Screens/GameplayScreen", GameplayScreen(levelBar));
         Resources.Register("Screens/CustomiseScreen", CustomiseScreen());
+        Resources.Register("Screens/XPRewardScreen", XPRewardScreen());
+        Resources.Register("Screens/XPBarScreen", XPBarScreen());
         Resources.Register("Prefabs/PopUps/PopUpSkin", Popup<PopUpSkin>("PopUpSkin"));
         GameObject noConnection = Popup<PopupNoConnection>("PopUpNoConnection");
         noConnection.GetComponentInChildren<Text>().text = "No internet connection";
@@ -102,7 +104,10 @@ public static class Scene
         GameObject menu = Child(root, "MenuBar");
         GameObject settings = Child(menu, "Settings");
         GameObject haptics = Child(settings, "Haptics");
+        GameObject bubble = Child(menu, "Bubble");
         Add<MicroMenuWidget>(menu, "m_optionsAnimator", settings.AddComponent<UIAnimator>(),
+            "m_notificationBubble", bubble, "m_notificationBubbleCount", Text(bubble, "Count", "").GetComponent<Text>(),
+            "m_notifcationPopUp", Text(menu, "NewSkin", "New skin"),
             "m_buttonNoAds", Text(menu, "NoAds", "No ads"), "m_settingsButton", Text(menu, "SettingsButton", "Settings"),
             "m_audioToggleOn", Text(settings, "SoundOn", "Sound on"), "m_audioToggleOff", Text(settings, "SoundOff", "Sound off"),
             "m_musicToggleOn", Text(settings, "MusicOn", "Music on"), "m_musicToggleOff", Text(settings, "MusicOff", "Music off"),
@@ -163,6 +168,31 @@ public static class Scene
         layout.constraintCount = 3;
         Add<TwoBallsCustomiseScreen>(root, "m_customiseCell", cell.GetComponent<TwoBallsCustomiseCell>(), "m_grid", layout,
             "m_scrollViewHelpers", scroll.GetComponent<ScrollViewHelpers>());
+        Fill(root);
+        return root;
+    }
+
+    static GameObject XPRewardScreen()
+    {
+        GameObject root = Engine.CreatePrefab("XPRewardScreen");
+        GameObject buttons = Child(root, "Buttons");
+        GameObject equip = Text(buttons, "Equip", "Equip");
+        Add<XPRewardScreen>(root, "m_uiAnimator", root.AddComponent<UIAnimator>(), "m_cupName", Text(root, "Name", "").GetComponent<Text>(),
+            "m_chanceText", Text(root, "Chance", "").GetComponent<Text>(), "m_cupImage", Child(root, "Image").AddComponent<Image>(),
+            "m_buttonsGroup", buttons, "m_equipButton", equip, "m_equipButtonVideoIcon", Text(equip, "Video", "Video"),
+            "m_rerollButton", Text(buttons, "Reroll", "Reroll"), "m_laterButton", Text(buttons, "Later", "Later"),
+            "m_noThanksButton", Text(buttons, "NoThanks", "No thanks"));
+        Fill(root);
+        buttons.SetActive(false);
+        return root;
+    }
+
+    static GameObject XPBarScreen()
+    {
+        GameObject bar = Engine.CreatePrefab("XPBar");
+        Add<XPBar>(bar, "m_levelText", Text(bar, "XPLevel", "").GetComponent<Text>());
+        GameObject root = Engine.CreatePrefab("XPBarScreen");
+        Add<XPBarScreen>(root, "m_XPBar", bar.GetComponent<XPBar>());
         Fill(root);
         return root;
     }

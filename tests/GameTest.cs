@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Core;
 using UnityEngine;
 
@@ -33,6 +34,17 @@ public abstract class GameTest : IDisposable
         AnalyticsBackend.Events.Clear();
         LocalPushNotification.Scheduled.Clear();
         Quests.ObjectiveEvents.GameOverCountPerLevel = 0;
+        // A new run of the app starts with no one listening to the static events.
+        foreach (Type type in typeof(GameEvents).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
         Scene.Build();
         Commands.Frames(Commands.SETTLE_FRAMES);
     }

@@ -5,7 +5,8 @@ using UnityEngine;
 namespace UI
 {
 	/// <summary>
-	/// Keeps a stack of screens instantiated from Resources under the canvas; the last one is on top.
+	/// Keeps a stack of screens instantiated from Resources under the canvas; the last one is on top
+	/// and the only one active: a screen pushed over another hides it until it is popped.
 	/// </summary>
 	public class ScreenManager : MonoSingleton<ScreenManager>
 	{
@@ -30,6 +31,10 @@ namespace UI
 			}
 			else
 			{
+				if (m_screens.Count > 0)
+				{
+					m_screens[m_screens.Count - 1].gameObject.SetActive(false);
+				}
 				m_screens.Add(screen);
 			}
 			return screen;
@@ -39,7 +44,8 @@ namespace UI
 		{
 			if (m_screens.Count > 0)
 			{
-				PopScreen();
+				Destroy(m_screens[m_screens.Count - 1].gameObject);
+				m_screens.RemoveAt(m_screens.Count - 1);
 			}
 			return PushScreen(screenName, pushBehind);
 		}
@@ -59,6 +65,10 @@ namespace UI
 			Screen top = m_screens[m_screens.Count - 1];
 			m_screens.RemoveAt(m_screens.Count - 1);
 			Destroy(top.gameObject);
+			if (m_screens.Count > 0)
+			{
+				m_screens[m_screens.Count - 1].gameObject.SetActive(true);
+			}
 		}
 
 		public Canvas GetCanvas()

@@ -52,8 +52,6 @@ namespace UnityEngine
             }
             s_coroutines.RemoveAll(c => c.m_done);
             SendStarted(behaviours, "LateUpdate");
-            Rigidbody2D.Simulate();
-            Collider2D.UpdateContacts();
             foreach (KeyValuePair<Object, double> d in s_destroys.ToArray())
             {
                 if (d.Value <= Time.s_time + 1e-5)
@@ -65,6 +63,8 @@ namespace UnityEngine
                     }
                 }
             }
+            Rigidbody2D.Simulate();
+            Collider2D.UpdateContacts();
             Time.s_time += Time.deltaTime;
             Time.s_realtime += FrameTime;
             Time.frameCount++;
