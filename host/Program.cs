@@ -166,8 +166,8 @@ public static class Commands
     }
 
     /// <summary>
-    /// What the screen shows: the screens and popups with their visible texts and the animation
-    /// states they play, the world's hint texts, the level and the player's progress.
+    /// What the screen shows: the screens, popups and debug page with their visible texts and the
+    /// animation states they play, the world's hint texts, the level and the player's progress.
     /// </summary>
     public static void Look(TextWriter output)
     {
@@ -178,6 +178,10 @@ public static class Commands
         foreach (PopupBase popup in UnityEngine.Object.FindObjectsOfType<PopupBase>())
         {
             output.WriteLine("popup " + Describe(popup.gameObject));
+        }
+        foreach (EllavioDebugPage page in UnityEngine.Object.FindObjectsOfType<EllavioDebugPage>())
+        {
+            output.WriteLine("debug " + Describe(page.gameObject));
         }
         foreach (TMP_Text hint in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => !string.IsNullOrEmpty(t.text)))
         {
