@@ -28,7 +28,7 @@ public static class Prefabs
         return c;
     }
 
-    public static void Set(object target, string name, object value)
+    static void Set(object target, string name, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {

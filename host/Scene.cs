@@ -9,9 +9,8 @@ using static Prefabs;
 
 public static class Scene
 {
-    public static readonly string[] Themes = { "hexagon", "stars", "square", "diamond", "bird", "heart", "spade", "ring" };
+    static readonly string[] Themes = { "hexagon", "stars", "square", "diamond", "bird", "heart", "spade", "ring" };
 
-    static readonly string[] ChunkIDs = { "tutorial", "gates", "static", "moving", "rotating" };
 
     public static void Build()
     {
@@ -46,7 +45,7 @@ public static class Scene
             chunks.Add(chunk.GetComponent<Level>());
         }
         GameObject levels = Inactive("LevelManager");
-        Add<LevelManager>(levels, "m_levelChunks", chunks, "m_levelChunkIDs", ChunkIDs,
+        Add<LevelManager>(levels, "m_levelChunks", chunks,
             "m_playerPrefab", Player().GetComponent<PlayerRotator>(), "m_prefabCrack", Crack(),
             "m_collisionParticles", CollisionParticles(), "m_prefabWinnerBlock", WinnerBlock(),
             "m_prefablevelStartNumber", StartNumber());

@@ -13,14 +13,12 @@ public class EllavioDebugMenu : BaseBehaviour
 	{
 		public string text;
 		public Action onPressed;
-		public Color buttonColour;
 		public Color textColour;
 
 		public DebugButtonConfig(string text, Action onPressed, Color buttonColour, Color textColour)
 		{
 			this.text = text;
 			this.onPressed = onPressed;
-			this.buttonColour = buttonColour;
 			this.textColour = textColour;
 		}
 	}

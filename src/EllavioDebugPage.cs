@@ -7,13 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class EllavioDebugPage : MonoBehaviour
 {
-	public List<EllavioDebugButton> Buttons = new List<EllavioDebugButton>();
-
-	/// <summary>
-	/// Each field's object is named after its label.
-	/// </summary>
-	public List<InputField> InputFields = new List<InputField>();
-
 	protected List<EllavioDebugMenu.DebugTextConfig> m_debugText = new List<EllavioDebugMenu.DebugTextConfig>();
 	protected List<EllavioDebugMenu.DebugInputFieldConfig> m_inputFields = new List<EllavioDebugMenu.DebugInputFieldConfig>();
 
@@ -34,6 +27,7 @@ public class EllavioDebugPage : MonoBehaviour
 			text.alignment = config.alignment;
 		}
 
+		// Each field's object is named after its label.
 		foreach (EllavioDebugMenu.DebugInputFieldConfig config in m_inputFields)
 		{
 			GameObject fieldObject = CreateChild(config.label);
@@ -42,7 +36,6 @@ public class EllavioDebugPage : MonoBehaviour
 			InputField field = fieldObject.AddComponent<InputField>();
 			field.contentType = config.contentType;
 			field.onEndEdit.AddListener(config.onSubmit.Invoke);
-			InputFields.Add(field);
 		}
 	}
 
@@ -62,7 +55,6 @@ public class EllavioDebugPage : MonoBehaviour
 	{
 		EllavioDebugButton button = CreateChild(config.text).AddComponent<EllavioDebugButton>();
 		button.Init(config);
-		Buttons.Add(button);
 		return button;
 	}
 

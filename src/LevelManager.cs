@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using Core.Analytics;
@@ -13,13 +12,10 @@ using UnityEngine;
 /// </summary>
 public class LevelManager : MonoSingleton<LevelManager>, LevelServer.IDelegate
 {
-    const string CURRENT_LEVEL = "CURRENT_LEVEL";
-
     #region Variables
 
-    // m_levelChunkIDs[i] is the client id of m_levelChunks[i], as named by override_client_ids.
+    // Each chunk prefab is named by the client id that override_client_ids use.
     [SerializeField] private List<Level> m_levelChunks;
-    [SerializeField] private string[] m_levelChunkIDs;
     [SerializeField] private PlayerRotator m_playerPrefab;
     [SerializeField] private GameObject m_prefabCrack;
     [SerializeField] private CollisionParticles m_collisionParticles;
@@ -89,7 +85,7 @@ public class LevelManager : MonoSingleton<LevelManager>, LevelServer.IDelegate
 
     public int GetCurrentLevelIndex()
     {
-        return SaveDataManager.GetInt(CURRENT_LEVEL, 0);
+        return SaveDataManager.GetInt(BucketProgress.CURRENT_LEVEL, 0);
     }
 
     public void RegisterLevelChunk(Level level)
@@ -118,7 +114,7 @@ public class LevelManager : MonoSingleton<LevelManager>, LevelServer.IDelegate
         for (int i = 0; i < level.targetLength; i++)
         {
             bool overridden = level.overrideClientIDs != null && i < level.overrideClientIDs.Length;
-            Level prefab = overridden ? m_levelChunks[Array.IndexOf(m_levelChunkIDs, level.overrideClientIDs[i])] : randomChunks[random.Next(randomChunks.Count)];
+            Level prefab = overridden ? m_levelChunks.Find(chunk => chunk.name == level.overrideClientIDs[i]) : randomChunks[random.Next(randomChunks.Count)];
             bool flip = !overridden && random.Next(2) == 1;
 
             Level chunk = Instantiate(prefab);
@@ -186,8 +182,8 @@ public class LevelManager : MonoSingleton<LevelManager>, LevelServer.IDelegate
         m_levelComplete = true;
 
         int nextLevelIndex = GetCurrentLevelIndex() + 1;
-        SaveDataManager.SetInt(CURRENT_LEVEL, nextLevelIndex);
-        SaveDataManager.SetBool("FTUE_COMPLETE", true);
+        SaveDataManager.SetInt(BucketProgress.CURRENT_LEVEL, nextLevelIndex);
+        SaveDataManager.SetBool(BucketGameplay.FTUE_COMPLETE, true);
 
         ObjectiveEvents.GameOverCountPerLevel = 0;
         QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.GET_TO_LEVEL_X, new TargetValueMetadata(nextLevelIndex + 1));

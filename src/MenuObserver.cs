@@ -1,9 +1,5 @@
-using System.Collections.Generic;
 using Core.Utils;
 
-/// <summary>
-/// Records the last value of each menu trigger fired.
-/// </summary>
 public class MenuObserver : MonoSingleton<MenuObserver>
 {
 	public enum Triggers
@@ -11,10 +7,7 @@ public class MenuObserver : MonoSingleton<MenuObserver>
 		COMPLETED_CHALLENGE = 0,
 	}
 
-	private Dictionary<Triggers, int> m_triggerValues = new Dictionary<Triggers, int>();
-
 	public void FireTrigger(Triggers trigger, int value)
 	{
-		m_triggerValues[trigger] = value;
 	}
 }

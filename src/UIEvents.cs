@@ -9,21 +9,33 @@ public static class UIEvents
 
     public static void SendItemEquipped(InventoryItemAccessor item)
     {
-        ItemEquipped?.Invoke(item);
+        if (ItemEquipped != null)
+        {
+            ItemEquipped(item);
+        }
     }
 
     public static void SendXPRewardOpened()
     {
-        XPRewardOpened?.Invoke();
+        if (XPRewardOpened != null)
+        {
+            XPRewardOpened();
+        }
     }
 
     public static void SendXPRewardClosed()
     {
-        XPRewardClosed?.Invoke();
+        if (XPRewardClosed != null)
+        {
+            XPRewardClosed();
+        }
     }
 
     public static void SendXPRewardEquip(string category)
     {
-        XPRewardEquip?.Invoke(category);
+        if (XPRewardEquip != null)
+        {
+            XPRewardEquip(category);
+        }
     }
 }

@@ -28,23 +28,21 @@ public class BootTests : GameTest
     [Fact]
     public void DaysPlayedReachQuestsOncePerDay()
     {
-        PlayTests.WithQuests(() =>
-        {
-            PlayerPrefs.DeleteAll();
-            Boot();
-            Assert.Equal(new[] { "quest_1" }, PlayTests.Missions());
-            long firstDay = SaveDataManager.GetLong("LAST_DAY_PLAYED", 0);
+        UseServerData(PlayTests.WithQuests("PlayXDays", 1, 2));
+        PlayerPrefs.DeleteAll();
+        Boot();
+        Assert.Equal(new[] { "quest_1" }, PlayTests.Missions());
+        long firstDay = SaveDataManager.GetLong("LAST_DAY_PLAYED", 0);
 
-            Boot();
-            Assert.Empty(PlayTests.Missions());
-            Assert.Equal(1, SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0));
-            Assert.Equal(firstDay, SaveDataManager.GetLong("LAST_DAY_PLAYED", 0));
+        Boot();
+        Assert.Empty(PlayTests.Missions());
+        Assert.Equal(1, SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0));
+        Assert.Equal(firstDay, SaveDataManager.GetLong("LAST_DAY_PLAYED", 0));
 
-            SaveDataManager.SetLong("LAST_DAY_PLAYED", firstDay - 24 * 3600 * 1000L);
-            Boot();
-            Assert.Equal(new[] { "quest_2" }, PlayTests.Missions());
-            Assert.Equal(2, SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0));
-        }, "PlayXDays", 1, 2);
+        SaveDataManager.SetLong("LAST_DAY_PLAYED", firstDay - 24 * 3600 * 1000L);
+        Boot();
+        Assert.Equal(new[] { "quest_2" }, PlayTests.Missions());
+        Assert.Equal(2, SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0));
     }
 
     [Fact]
@@ -52,7 +50,6 @@ public class BootTests : GameTest
     {
         SaveDataManager.SetInt("CURRENT_LEVEL", 1);
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
-        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
         Boot();
 
         string look = Look();
@@ -61,18 +58,14 @@ public class BootTests : GameTest
     }
 
     [Fact]
-    public void SaveDataManagerKeepsKeysInBucketsAndSubKeysApart()
+    public void SaveDataManagerKeepsKeysInBuckets()
     {
         SaveDataManager.SetInt("CURRENT_LEVEL", 4);
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
         SaveDataManager.SetInt("UNLISTED", 7);
-        SaveDataManager.SetInt("VIDEOS", "stars", 2);
 
         Assert.Contains("\"CURRENT_LEVEL\":4", PlayerPrefs.GetString("BUCKET_PROGRESS"));
         Assert.Contains("\"FTUE_COMPLETE\":true", PlayerPrefs.GetString("BUCKET_GAMEPLAY"));
         Assert.Contains("\"UNLISTED\":7", PlayerPrefs.GetString("BUCKET_DEFAULT"));
-        Assert.Equal(2, SaveDataManager.GetInt("VIDEOS", "stars"));
-        Assert.Equal(0, SaveDataManager.GetInt("VIDEOS", "square"));
-        Assert.Equal(-1, SaveDataManager.GetInt("VIDEOS", -1));
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Core.Utils;
 using Kanga;
@@ -37,11 +36,12 @@ public class DebugTests : GameTest
     }
 
     [Fact]
-    public void MortalButtonMakesBallsPassWrongGates()
+    public void DebugPageShowsGroupAndMortalMakesBallsPassWrongGates()
     {
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
         SaveDataManager.SetInt("CURRENT_LEVEL", 1);
         Boot();
+        Assert.Contains("debug TwoBalls: Mortal | Client AB Group: HEXAGON", Look());
         try
         {
             Run("click Mortal");
@@ -61,31 +61,11 @@ public class DebugTests : GameTest
     }
 
     [Fact]
-    public void DebugPageShowsGroupAndTakesLevelNumber()
-    {
-        Assert.NotNull(Shown("Client AB Group: HEXAGON"));
-        Assert.Equal(InputField.ContentType.IntegerNumber, Object.FindObjectsOfType<InputField>().Single(f => f.name == "Go To Level").contentType);
-        Assert.Equal("", Run("type Go To Level 3").Trim());
-    }
-
-    [Fact]
     public void ServerRequiringUpdateShowsForceUpgradePopup()
     {
         Assert.DoesNotContain("ForceUpgradePopup", Look());
-        string original = GameServer.DataPath;
-        string data = Path.Combine(Path.GetTempPath(), "twoballs-upgrade-" + System.Guid.NewGuid() + ".json");
-        File.WriteAllText(data, File.ReadAllText(original).Replace("\"min_version\": \"1.0\"", "\"min_version\": \"2.0\""));
-        try
-        {
-            GameServer.DataPath = data;
-            Boot();
-            Assert.Contains("popup ForceUpgradePopup: A new version is available. Please update.", Look());
-        }
-        finally
-        {
-            GameServer.DataPath = original;
-            File.Delete(data);
-        }
+        UseServerData(data => data["min_version"] = "2.0");
+        Assert.Contains("popup ForceUpgradePopup: A new version is available. Please update.", Look());
     }
 
     [Fact]

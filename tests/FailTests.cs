@@ -21,13 +21,13 @@ public class FailTests : GameTest
     /// <summary>
     /// Level 2 on a save whose first level is done: both balls die on the gates at 59 percent.
     /// </summary>
-    void DieOnLevelTwo(System.Action before = null)
+    string DieOnLevelTwo(System.Action before = null)
     {
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
         SaveDataManager.SetInt("CURRENT_LEVEL", 1);
         Boot();
         before?.Invoke();
-        Run("press OnTapToStartPressed", "wait 25");
+        return Run("press OnTapToStartPressed", "wait 25");
     }
 
     static void NoAdCooldowns()
@@ -39,12 +39,11 @@ public class FailTests : GameTest
     [Fact]
     public void DeathShowsPercentCountsFailAndOffersOneLastChance()
     {
-        DieOnLevelTwo();
+        string output = DieOnLevelTwo();
 
-        string look = Look();
-        Assert.Contains("59% completed | Skip", look);
+        Assert.Contains("[analytics] game_over level=2, percent=59", output);
+        Assert.Contains("59% completed | Skip", Look());
         Assert.True(SaveDataManager.GetInt("CURRENT_LEVEL_FAILS", 0) > 0);
-        Assert.Contains(AnalyticsBackend.Events, e => e.name == "game_over" && (int)e.parameters["percent"] == 59);
     }
 
     [Fact]
@@ -123,13 +122,13 @@ public class FailTests : GameTest
     {
         DieOnLevelTwo();
 
-        Run("press OnNoThanksPressed", "wait 3");
+        string output = Run("press OnNoThanksPressed", "wait 3");
 
         string look = Look();
         Assert.Contains("screen SplashScreen", look);
         Assert.Contains("height 0.00", look);
         Assert.InRange(Camera.main.transform.position.y, -1f, 4f);
-        Assert.Equal(0, EventCount("interstitial"));
+        Assert.DoesNotContain("[ad] interstitial", output);
     }
 
     [Fact]

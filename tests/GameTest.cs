@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Core;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,14 +13,15 @@ using UnityEngine;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    private static readonly string s_serverData = GameServer.DataPath;
     private readonly string m_prefs = Path.Combine(Path.GetTempPath(), "twoballs-test-" + Guid.NewGuid() + ".json");
+    private string m_data;
     private readonly TextWriter m_console = Console.Out;
     protected readonly StringWriter m_output = new StringWriter();
 
     protected GameTest()
     {
         Console.SetOut(m_output);
-        PlayerPrefs.FilePath = m_prefs;
         AdNetwork.NextMode = AdNetwork.Mode.Finish;
         AppStore.Reset();
         Boot();
@@ -31,6 +33,7 @@ public abstract class GameTest : IDisposable
     protected void Boot()
     {
         Engine.Reset();
+        PlayerPrefs.FilePath = m_prefs;
         AnalyticsBackend.Events.Clear();
         LocalPushNotification.Scheduled.Clear();
         Quests.ObjectiveEvents.GameOverCountPerLevel = 0;
@@ -65,6 +68,39 @@ public abstract class GameTest : IDisposable
         return output.ToString();
     }
 
+    /// <summary>
+    /// Starts the game again on a changed copy of the server data.
+    /// </summary>
+    protected void UseServerData(Action<JObject> change)
+    {
+        JObject data = JObject.Parse(File.ReadAllText(s_serverData));
+        change(data);
+        RestoreServerData();
+        m_data = Path.Combine(Path.GetTempPath(), "twoballs-data-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(m_data, data.ToString());
+        GameServer.DataPath = m_data;
+        Boot();
+    }
+
+    private void RestoreServerData()
+    {
+        if (m_data != null)
+        {
+            GameServer.DataPath = s_serverData;
+            File.Delete(m_data);
+            m_data = null;
+        }
+    }
+
+    /// <summary>
+    /// Taps to start and steers through the first level to its finish.
+    /// </summary>
+    protected string CompleteLevel1()
+    {
+        return Run("press OnTapToStartPressed", "wait 2.2", "hold left 1.48", "wait 7", "hold right 1.48", "wait 6.5",
+            "hold left 2.95", "wait 4.5", "hold right 2.95", "wait 6", "hold left 2.95", "wait 21");
+    }
+
     protected string Look()
     {
         return Run("look");
@@ -75,9 +111,10 @@ public abstract class GameTest : IDisposable
         return AnalyticsBackend.Events.Count(e => e.name == name);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Engine.Reset();
+        RestoreServerData();
         Console.SetOut(m_console);
         File.Delete(m_prefs);
     }

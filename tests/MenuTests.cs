@@ -41,7 +41,7 @@ public class MenuTests : GameTest
         Run("press OnSettingsPressed");
         Assert.Contains("Haptics off | Sound off | Music off | Colour blind on", Look());
         Assert.Contains("background #222222", Look());
-        Assert.DoesNotContain("[haptic]", Run(SkinTests.Level1));
+        Assert.DoesNotContain("[haptic]", CompleteLevel1());
         Assert.Contains("level 2 | height 0.00 | distance 0.00 | rotation 0 | background #101820", Look());
 
         Run("press OnSettingsPressed");

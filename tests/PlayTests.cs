@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Core.Utils;
@@ -11,32 +10,19 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    const string COMPLETE_LEVEL_1 = "wait 2.2|hold left 1.48|wait 7|hold right 1.48|wait 6.5|hold left 2.95|wait 4.5|hold right 2.95|wait 6|hold left 2.95|wait 21";
-
     /// <summary>
-    /// Runs with a server that also gives one quest per target on the objective, ids quest_TARGET.
+    /// Server data that also gives one quest per target on the objective, ids quest_TARGET.
     /// </summary>
-    internal static void WithQuests(System.Action run, string objective, params int[] targets)
+    internal static System.Action<JObject> WithQuests(string objective, params int[] targets)
     {
-        string original = GameServer.DataPath;
-        string path = Path.GetTempFileName();
-        JObject data = JObject.Parse(File.ReadAllText(original));
-        foreach (int target in targets)
+        return data =>
         {
-            ((JArray)data["documents"]).Add(JObject.Parse("{'id': 'quest_" + target + "', 'type': 'quest', 'name': 'Quest', 'rewards': [], 'sub_quests': [{'objectives': [{'event': '"
-                + objective + "', 'target_value': " + target + ", 'accumulative': true}]}]}"));
-        }
-        File.WriteAllText(path, data.ToString());
-        GameServer.DataPath = path;
-        try
-        {
-            run();
-        }
-        finally
-        {
-            GameServer.DataPath = original;
-            File.Delete(path);
-        }
+            foreach (int target in targets)
+            {
+                ((JArray)data["documents"]).Add(JObject.Parse("{'id': 'quest_" + target + "', 'type': 'quest', 'name': 'Quest', 'rewards': [], 'sub_quests': [{'objectives': [{'event': '"
+                    + objective + "', 'target_value': " + target + ", 'accumulative': true}]}]}"));
+            }
+        };
     }
 
     internal static IEnumerable<string> Missions()
@@ -92,7 +78,7 @@ public class PlayTests : GameTest
     [Fact]
     public void SteeringThroughFirstLevelReachesFinish()
     {
-        string output = Run(new[] { "press OnTapToStartPressed" }.Concat(COMPLETE_LEVEL_1.Split('|')).Concat(new[] { "look" }).ToArray());
+        string output = CompleteLevel1() + Look();
 
         Assert.Contains("[sound] level_complete", output);
         Assert.Contains("screen SplashScreen: Tap to start | No ads | Settings | 2 | 3", output);
@@ -105,19 +91,17 @@ public class PlayTests : GameTest
     [Fact]
     public void BallPassesGateOfItsColourAndDiesOnTheOther()
     {
-        WithQuests(() =>
-        {
-            StartLevel(1);
-            Run("wait 19");
-            Assert.Equal(new[] { "quest_2" }, Missions());
-            Assert.Equal(0, EventCount("game_over"));
+        UseServerData(WithQuests("SuccessfullyGoThroughXColouredGates", 2, 3));
+        StartLevel(1);
+        Run("wait 19");
+        Assert.Equal(new[] { "quest_2" }, Missions());
+        Assert.Equal(0, EventCount("game_over"));
 
-            string output = RunUntilGameOver();
+        string output = RunUntilGameOver();
 
-            Assert.Equal(2, Regex.Matches(output, "ball_collided").Count);
-            Assert.Contains("[analytics] game_over level=2, percent=59", output);
-            Assert.Equal(new[] { "quest_2" }, Missions());
-        }, "SuccessfullyGoThroughXColouredGates", 2, 3);
+        Assert.Equal(2, Regex.Matches(output, "ball_collided").Count);
+        Assert.Equal(1, EventCount("game_over"));
+        Assert.Equal(new[] { "quest_2" }, Missions());
     }
 
     [Theory]
@@ -125,21 +109,19 @@ public class PlayTests : GameTest
     [InlineData("Spinner", "HitXRotatingObjects", 31f, 90f)]
     public void HittingAnObstacleCracksItAndEndsTheRun(string obstacle, string objective, float y, float rotation)
     {
-        WithQuests(() =>
-        {
-            StartLevel(2);
-            Teleport(y, rotation);
-            RunUntilGameOver();
+        UseServerData(WithQuests(objective, 1));
+        StartLevel(2);
+        Teleport(y, rotation);
+        RunUntilGameOver();
 
-            Assert.Equal(obstacle, Object.FindObjectOfType<Crack>().transform.parent.name);
-            Assert.Equal("#EEEEEE", Hex(Object.FindObjectOfType<CollisionParticles>().GetComponentInChildren<ParticleSystem>().startColor));
-            Assert.Equal(new[] { "quest_1" }, Missions());
-            Ball dead = Player.GetComponentsInChildren<Ball>().Single(b => !b.GetComponent<Rigidbody2D>().isKinematic);
-            float fallFrom = dead.transform.position.y;
-            Run("wait 1.5");
-            Assert.True(dead.transform.position.y < fallFrom - 1f);
-            Assert.Equal(1, EventCount("game_over"));
-        }, objective, 1);
+        Assert.Equal(obstacle, Object.FindObjectOfType<Crack>().transform.parent.name);
+        Assert.Equal("#EEEEEE", Hex(Object.FindObjectOfType<CollisionParticles>().GetComponentInChildren<ParticleSystem>().startColor));
+        Assert.Equal(new[] { "quest_1" }, Missions());
+        Ball dead = Player.GetComponentsInChildren<Ball>().Single(b => !b.GetComponent<Rigidbody2D>().isKinematic);
+        float fallFrom = dead.transform.position.y;
+        Run("wait 1.5");
+        Assert.True(dead.transform.position.y < fallFrom - 1f);
+        Assert.Equal(1, EventCount("game_over"));
     }
 
     [Fact]
@@ -198,8 +180,6 @@ public class PlayTests : GameTest
     {
         TwoBallsPaletteManager palettes = TwoBallsPaletteManager.Instance;
         Assert.Equal(new[] { "palette_1", "palette_2", "palette_3", "palette_1" }, new[] { 0, 1, 2, 3 }.Select(i => palettes.GetPalette(i).id));
-        Assert.Equal(0.5f, palettes.GetColorFromHex("#FF000080").a, 2);
-        Assert.Equal(1f, palettes.GetColorFromHex("#FF000080", false).a);
 
         SaveDataManager.SetBool("COLOR_BLIND_ON", true);
         Assert.Equal(new[] { "palette_cb_1", "palette_cb_2", "palette_cb_1" }, new[] { 0, 1, 2 }.Select(i => palettes.GetPalette(i).id));

@@ -21,12 +21,15 @@ public class QuestTests : GameTest
     }
 
     [Fact]
-    public void PassingGatesCompletesQuestOnceWithRewardAndBadge()
+    public void PassedGatesAddUpAcrossRunsAndCompleteQuestOnceWithRewardAndBadge()
     {
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
+        Send(GATES, 1, 18);
         Boot();
+        Send(GATES, 1);
+        Assert.Equal(0, EventCount("mission_complete"));
 
-        Send(GATES, 1, 20);
+        Send(GATES, 1);
 
         var completed = Assert.Single(AnalyticsBackend.Events, e => e.name == "mission_complete");
         Assert.Equal("quest_gates", completed.parameters["mission_id"]);
@@ -43,18 +46,6 @@ public class QuestTests : GameTest
         Send(GATES, 1, 20);
         Assert.Equal(0, EventCount("mission_complete"));
         Assert.Equal(1, SaveDataManager.GetInt("NEW_COMPLETED_MISSIONS_COUNT", 0));
-    }
-
-    [Fact]
-    public void AccumulativeObjectiveAddsAndKeepsProgressBetweenRuns()
-    {
-        Send(GATES, 1, 18);
-        Boot();
-        Send(GATES, 1);
-        Assert.Equal(0, EventCount("mission_complete"));
-
-        Send(GATES, 1);
-        Assert.Equal(1, EventCount("mission_complete"));
     }
 
     [Fact]

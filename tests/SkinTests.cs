@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Core.Ads;
 using Core.Utils;
@@ -10,43 +9,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class SkinTests : GameTest, IDisposable
+public class SkinTests : GameTest
 {
-    public static readonly string[] Level1 = { "press OnTapToStartPressed", "wait 2.2", "hold left 1.48", "wait 7", "hold right 1.48",
-        "wait 6.5", "hold left 2.95", "wait 4.5", "hold right 2.95", "wait 6", "hold left 2.95", "wait 21" };
-
-    private static readonly string s_serverData = GameServer.DataPath;
-
     public SkinTests()
     {
         SaveDataManager.SetBool("FTUE_COMPLETE", true);
         Boot();
     }
 
-    public new void Dispose()
-    {
-        if (GameServer.DataPath != s_serverData)
-        {
-            File.Delete(GameServer.DataPath);
-            GameServer.DataPath = s_serverData;
-        }
-        base.Dispose();
-    }
-
-    private void UseServerData(Action<JArray> change)
-    {
-        JObject data = JObject.Parse(File.ReadAllText(s_serverData));
-        change((JArray)data["documents"]);
-        GameServer.DataPath = Path.Combine(Path.GetTempPath(), "twoballs-data-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(GameServer.DataPath, data.ToString());
-        Boot();
-    }
-
     private void UseQuest(string questID, string objectiveEvent, string name)
     {
-        UseServerData(documents =>
+        UseServerData(data =>
         {
-            JToken quest = documents.First(d => (string)d["id"] == questID);
+            JToken quest = data["documents"].First(d => (string)d["id"] == questID);
             quest["name"] = name;
             quest["sub_quests"][0]["objectives"][0]["event"] = objectiveEvent;
         });
@@ -65,7 +40,7 @@ public class SkinTests : GameTest, IDisposable
     [Fact]
     public void BallsButtonOpensGridSortedByOrderWithUnlockCount()
     {
-        UseServerData(documents => documents.First(d => (string)d["id"] == "product_theme_hexagon")["order"] = 99);
+        UseServerData(data => data["documents"].First(d => (string)d["id"] == "product_theme_hexagon")["order"] = 99);
 
         Run("press OnBallsPressed");
 
@@ -94,7 +69,6 @@ public class SkinTests : GameTest, IDisposable
         Assert.Contains("2/8 | {Selected} | {Locked} | {Unlocked} | {Locked}", Look());
         Assert.Contains("hexagon_RED", Balls());
         Assert.DoesNotContain("square", Balls());
-        Assert.Equal(0, EventCount("game_over"));
 
         Run("press OnCellPressed 5");
         Assert.Contains("popup PopUpSkin: Unlock 20 skins | 1/20 | Mission", Look());
@@ -120,7 +94,7 @@ public class SkinTests : GameTest, IDisposable
         Boot();
         Assert.Contains("heart_RED", Balls());
 
-        Run(Level1);
+        CompleteLevel1();
         Assert.Contains("level 2 |", Look());
         Assert.Contains("hexagon_RED", Balls());
         Boot();

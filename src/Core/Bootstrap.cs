@@ -56,7 +56,6 @@ namespace Core
 
         protected virtual void InitSaveDataManager()
         {
-            SaveDataManager.Instance.Touch();
         }
 
         protected virtual void InitServer()

@@ -6,7 +6,7 @@ namespace Kanga
 
         public BaseServer(RequestBaseBehaviour requestBehaviour)
         {
-            m_requestGroup = requestBehaviour != null ? requestBehaviour.name : GetType().Name;
+            m_requestGroup = GetType().Name;
         }
 
         protected string GetRequestGroup()

@@ -1,4 +1,3 @@
-using System;
 using Core.Utils;
 using KangaObjects;
 
@@ -13,8 +12,7 @@ namespace Kanga
             base.Init();
             Initialize();
 
-            GameSettings serverSettings = (GameSettings)Activator.CreateInstance(m_gameSettings.GetType());
-            serverSettings.Populate(Server.Instance.GetDocuments("game")[0]);
+            GameSettings serverSettings = Server.Instance.GetObjects<GameSettings>()[0];
             if (m_gameSettings.IsNewer(serverSettings))
             {
                 m_gameSettings = serverSettings;

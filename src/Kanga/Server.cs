@@ -36,7 +36,6 @@ namespace Kanga
             bool updateRequired;
             Keep(GameServer.Login(m_authDetails.authGameId, Application.version, out updateRequired));
 
-            // Only a shipped project build is held back by a forced upgrade.
             if (updateRequired && IsProjectVersion())
             {
                 ProcessUpdateAvailable();

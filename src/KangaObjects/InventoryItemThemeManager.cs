@@ -30,10 +30,6 @@ namespace KangaObjects
         public void EquipItem(InventoryItem item, Action equipped = null)
         {
             SaveDataManager.SetString(EQUIPPED_ITEM + item.category, item.clientID);
-            if (equipped != null)
-            {
-                equipped();
-            }
         }
 
         public bool DoesCatagoryExist(string category)

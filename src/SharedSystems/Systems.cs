@@ -2,10 +2,5 @@ namespace SharedSystems
 {
     public enum Systems
     {
-        Ads,
-        Analytics,
-        Audio,
-        Server,
-        Quests
     }
 }

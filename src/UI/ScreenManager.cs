@@ -27,6 +27,7 @@ namespace UI
 			{
 				Screen top = m_screens[m_screens.Count - 1];
 				screenObject.transform.SetSiblingIndex(top.transform.GetSiblingIndex());
+				screenObject.SetActive(false);
 				m_screens.Insert(m_screens.Count - 1, screen);
 			}
 			else

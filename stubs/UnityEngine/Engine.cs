@@ -269,9 +269,7 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static float unscaledDeltaTime => Engine.FrameTime;
         public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_realtime;
         public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; internal set; }
     }

@@ -207,30 +207,7 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine) => Stop(c => c.m_routine == routine);
-        public void StopAllCoroutines() => Stop(c => c.m_invoke == null);
-        public void CancelInvoke() => Stop(c => c.m_invoke != null);
-        public void CancelInvoke(string methodName) => Stop(c => c.m_invoke == methodName);
-
-        private void Stop(Predicate<Coroutine> match)
-        {
-            foreach (Coroutine c in Engine.s_coroutines)
-            {
-                if (c.m_owner == this && match(c))
-                {
-                    c.m_done = true;
-                }
-            }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Coroutine c = StartCoroutine(InvokeAfter(methodName, time));
-            if (c != null)
-            {
-                c.m_invoke = methodName;
-            }
-        }
+        public void Invoke(string methodName, float time) => StartCoroutine(InvokeAfter(methodName, time));
 
         private IEnumerator InvokeAfter(string methodName, float time)
         {
@@ -254,28 +231,19 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_Seconds;
-
-        public WaitForSecondsRealtime(float time) { m_Seconds = time; }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_routine;
         private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         private object m_wait;
         private double m_resumeAt;
         private int m_frame;
         internal bool m_done;
-        internal string m_invoke;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_stack.Push(m_routine = routine);
+            m_stack.Push(routine);
         }
 
         internal bool Ready
@@ -290,7 +258,7 @@ namespace UnityEngine
                 {
                     return c.m_done;
                 }
-                double now = m_wait is WaitForSeconds ? Time.s_time : m_wait is WaitForSecondsRealtime ? Time.s_realtime : double.MaxValue;
+                double now = m_wait is WaitForSeconds ? Time.s_time : double.MaxValue;
                 return now >= m_resumeAt - 1e-5;
             }
         }
@@ -324,7 +292,7 @@ namespace UnityEngine
                     m_stack.Push(nested);
                     continue;
                 }
-                m_resumeAt = m_wait is WaitForSeconds ws ? Time.s_time + ws.m_Seconds : m_wait is WaitForSecondsRealtime wr ? Time.s_realtime + wr.m_Seconds : 0;
+                m_resumeAt = m_wait is WaitForSeconds ws ? Time.s_time + ws.m_Seconds : 0;
                 return;
             }
         }

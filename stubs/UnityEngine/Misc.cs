@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public float orthographicSize { get; set; } = 5f;
 
         public static Camera main
         {
@@ -135,9 +134,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
     public abstract class PropertyAttribute : Attribute { }
 
     public class HeaderAttribute : PropertyAttribute
@@ -150,11 +146,6 @@ namespace UnityEngine
         public RangeAttribute(float min, float max) { }
     }
 
-    public class TooltipAttribute : PropertyAttribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
-
     public class SpaceAttribute : PropertyAttribute
     {
         public SpaceAttribute() { }
@@ -164,7 +155,6 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string menuName { get; set; }
-        public string fileName { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -174,9 +164,6 @@ namespace UnityEngine
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
 }
 
 namespace UnityEngine.Events
@@ -190,8 +177,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> m_calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_calls.Remove(call);
-        public void RemoveAllListeners() => m_calls.Clear();
 
         public void Invoke()
         {
@@ -208,8 +193,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_calls.Remove(call);
-        public void RemoveAllListeners() => m_calls.Clear();
 
         public void Invoke(T0 arg0)
         {

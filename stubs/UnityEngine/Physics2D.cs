@@ -122,10 +122,8 @@ namespace UnityEngine
     {
         public RigidbodyType2D bodyType { get; set; }
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
-        public bool simulated { get; set; } = true;
 
         public bool isKinematic
         {
@@ -143,7 +141,7 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             foreach (Component c in Engine.s_components.ToArray())
             {
-                if (c is Rigidbody2D rb && rb.simulated && !rb.m_destroyed && rb.bodyType != RigidbodyType2D.Static
+                if (c is Rigidbody2D rb && !rb.m_destroyed && rb.bodyType != RigidbodyType2D.Static
                     && rb.gameObject.inScene && rb.gameObject.activeInHierarchy)
                 {
                     if (rb.bodyType == RigidbodyType2D.Dynamic)
@@ -151,10 +149,6 @@ namespace UnityEngine
                         rb.velocity += Physics2D.gravity * rb.gravityScale * dt;
                     }
                     rb.transform.position += (Vector3)(rb.velocity * dt);
-                    if (rb.angularVelocity != 0f)
-                    {
-                        rb.transform.rotation = Quaternion.Euler(0f, 0f, rb.angularVelocity * dt) * rb.transform.rotation;
-                    }
                 }
             }
         }

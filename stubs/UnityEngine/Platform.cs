@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -25,11 +24,7 @@ namespace UnityEngine
 
         public static Touch[] touches => (Touch[])s_touches.Clone();
         public static int touchCount => s_touches.Length;
-        public static Touch GetTouch(int index) => s_touches[index];
         public static void SetTouches(params Touch[] touches) => s_touches = touches;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
     }
 
     public sealed class Screen
@@ -50,15 +45,20 @@ namespace UnityEngine
     {
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string version { get; set; } = "1.0";
-        public static bool isEditor => false;
 
         public static void OpenURL(string url) => Console.WriteLine("[url] " + url);
     }
 
     public static class PlayerPrefs
     {
-        private static string s_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TwoBalls", "PlayerPrefs.json");
+        private static string s_path = Path.Combine(DataFolder(), "TwoBalls", "PlayerPrefs.json");
         private static JObject s_prefs;
+
+        private static string DataFolder()
+        {
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            return folder.Length > 0 ? folder : Path.GetTempPath();
+        }
 
         public static string FilePath
         {
@@ -140,7 +140,6 @@ namespace UnityEngine
 
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => obj == null ? string.Empty : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_settings);
     }
 

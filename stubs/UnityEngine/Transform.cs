@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform hierarchy and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -15,8 +14,6 @@ namespace UnityEngine
         public Transform parent { get => m_parent; set => SetParent(value); }
         public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => m_children.Count;
-        public Transform GetChild(int index) => m_children[index];
-        public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -43,7 +40,6 @@ namespace UnityEngine
         }
 
         public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public void SetSiblingIndex(int index)
         {
@@ -55,12 +51,9 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
-        public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 position
         {
@@ -87,7 +80,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) => m_localRotation = m_localRotation * Quaternion.Euler(eulers);
-        public void Translate(Vector3 translation) => position += rotation * translation;
     }
 
     public sealed class RectTransform : Transform
@@ -96,6 +88,5 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get => m_sizeDelta; set => m_sizeDelta = value; }
         public Rect rect => new Rect(-m_sizeDelta.x * 0.5f, -m_sizeDelta.y * 0.5f, m_sizeDelta.x, m_sizeDelta.y);
-        public Vector2 anchoredPosition { get => m_localPosition; set => m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
     }
 }

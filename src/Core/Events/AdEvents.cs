@@ -23,13 +23,5 @@ namespace Core.Events
                 InterstitialAdShown(location);
             }
         }
-
-        public static void SendCrossPromotionAdShown(string location)
-        {
-            if (CrossPromotionAdShown != null)
-            {
-                CrossPromotionAdShown(location);
-            }
-        }
     }
 }

@@ -26,7 +26,7 @@ namespace Core.XP
 
         public int GetLevel()
         {
-            return SaveDataManager.GetInt("CURRENT_LEVEL", 0) + 1;
+            return SaveDataManager.GetInt(BucketProgress.CURRENT_LEVEL, 0) + 1;
         }
 
         private List<InventoryItem> GetItemsLeftToUnlock()

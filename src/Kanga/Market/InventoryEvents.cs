@@ -8,7 +8,10 @@ namespace Kanga.Market
 
         public static void SendInventoryFetched(bool success)
         {
-            InventoryFetched?.Invoke(success);
+            if (InventoryFetched != null)
+            {
+                InventoryFetched(success);
+            }
         }
     }
 }

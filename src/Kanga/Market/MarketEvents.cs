@@ -8,7 +8,10 @@ namespace Kanga.Market
 
         public static void SendProductsFetched()
         {
-            ProductsFetched?.Invoke();
+            if (ProductsFetched != null)
+            {
+                ProductsFetched();
+            }
         }
     }
 }
