@@ -46,14 +46,19 @@ namespace Core.Notifications
             }
             foreach (Notification notification in notifications)
             {
-                m_unread.RemoveAll(unread => unread.id == notification.id && unread.location == notification.location);
+                m_unread.RemoveAll(unread => IsSame(unread, notification));
             }
             Save();
         }
 
         public bool IsUnread(Notification notification)
         {
-            return m_unread.Exists(unread => unread.id == notification.id && unread.location == notification.location);
+            return m_unread.Exists(unread => IsSame(unread, notification));
+        }
+
+        private static bool IsSame(Notification a, Notification b)
+        {
+            return a.id == b.id && a.location == b.location;
         }
 
         private void Save()
