@@ -1,4 +1,5 @@
 // Does Unity's part: builds the boot scene the engine would load, and registers the prefabs it loads.
+using System.Collections;
 using System.Collections.Generic;
 using Core.Audio;
 using KangaObjects;
@@ -126,6 +127,7 @@ public static class Scene
         GameObject failed = Child(root, "LevelFailed");
         GameObject retry = Child(failed, "Retry");
         GameObject countdown = Text(root, "Countdown", "Get ready");
+        countdown.AddComponent<ReviveCountdown>();
         GameObject chance = Child(failed, "OneLastChance");
         Add<GameplayScreen>(root, "m_levelBarPrefab", levelBar.GetComponent<LevelBar>(),
             "m_levelComplete", complete, "m_completeAnimator", complete.AddComponent<UIAnimator>(),
@@ -202,5 +204,22 @@ public static class Scene
         root.AddComponent<T>();
         Fill(root);
         return root;
+    }
+}
+
+/// <summary>
+/// The countdown prefab's animation: it counts the game settings' reviveCountdown seconds, then hides the countdown.
+/// </summary>
+public class ReviveCountdown : MonoBehaviour
+{
+    void OnEnable()
+    {
+        StartCoroutine(Hide());
+    }
+
+    IEnumerator Hide()
+    {
+        yield return new WaitForSeconds(TwoBallsGameSettingsManager.Instance.GetGameSettings().gameOverSettings.reviveCountdown);
+        gameObject.SetActive(false);
     }
 }

@@ -78,7 +78,8 @@ public class Block : BaseBehaviour {
 	public void TryTrigger(Ball.Type type ){
 
 		if (m_collider) {
-
+			m_collider.enabled = false;
+			m_anim.PlayAnimation (ANIM_GATEOPEN);
 		}
 	}
 
@@ -86,7 +87,8 @@ public class Block : BaseBehaviour {
 		// Blocks are reactivated whenever the camera finishes a restart.
 		gameObject.SetActive (true);
 		if (m_collider) {
-
+			m_collider.enabled = true;
+			m_anim.PlayAnimation (ANIM_DEFAULT);
 		}
 	}
 

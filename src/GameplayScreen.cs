@@ -60,6 +60,7 @@ public class GameplayScreen : UI.Screen
 	[SerializeField] private Text m_perentText;
 
 	private int m_filledFlashCount;
+	private bool m_isGameOver;
 
 	private LevelBar m_levelBar;
 
@@ -214,9 +215,16 @@ public class GameplayScreen : UI.Screen
 		}
 	}
 
+	/// <summary>
+	/// Each dead ball sends GameOver; only the first call of this screen's life shows the fail UI.
+	/// </summary>
 	internal void GameOver()
 	{
-		StartCoroutine(ShowGameOverAfterDelay());
+		if (!m_isGameOver)
+		{
+			m_isGameOver = true;
+			StartCoroutine(ShowGameOverAfterDelay());
+		}
 	}
 
 	/// <summary>

@@ -43,7 +43,8 @@ public class FailTests : GameTest
 
         Assert.Contains("[analytics] game_over level=2, percent=59", output);
         Assert.Contains("59% completed | Skip", Look());
-        Assert.True(SaveDataManager.GetInt("CURRENT_LEVEL_FAILS", 0) > 0);
+        Assert.Equal(1, SaveDataManager.GetInt("CURRENT_LEVEL_FAILS", 0));
+        Assert.Equal(1, Quests.ObjectiveEvents.GameOverCountPerLevel);
     }
 
     [Fact]
@@ -90,6 +91,8 @@ public class FailTests : GameTest
         Assert.Contains("Get ready", Look());
         Assert.InRange(Height, death + 2f, death + 2.1f);
         Assert.Equal(1, SaveDataManager.GetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0));
+        GameEvents.SendGameOverEvent();
+        Assert.Contains("completed", Run("wait 1.1", "look"));
     }
 
     [Fact]

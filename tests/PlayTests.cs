@@ -89,7 +89,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void BallPassesGateOfItsColourAndDiesOnTheOther()
+    public void BallOpensGateOfItsColourAndDiesOnTheOther()
     {
         UseServerData(WithQuests("SuccessfullyGoThroughXColouredGates", 2, 3));
         StartLevel(1);
@@ -101,7 +101,11 @@ public class PlayTests : GameTest
 
         Assert.Equal(2, Regex.Matches(output, "ball_collided").Count);
         Assert.Equal(1, EventCount("game_over"));
+        Run("wait 3");
         Assert.Equal(new[] { "quest_2" }, Missions());
+
+        Run("press OnNoThanksPressed", "wait 3", "press OnTapToStartPressed", "wait 19");
+        Assert.Equal(new[] { "quest_2", "quest_3" }, Missions());
     }
 
     [Theory]
