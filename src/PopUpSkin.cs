@@ -192,7 +192,7 @@ public class PopUpSkin : PopupBase
         // Equip Skin, Change Screen, Close Popup
         TwoBallsThemeUtils.Instance.EquipTryTrialSkin(m_data.itemAccessor.clientID);
         // The trial theme is seen on the start screen; the popup closes after the screen change.
-        TwoBallsScreenManager.ReplaceScreen(ScreenID.START_SCREEN);
+        TwoBallsScreenManager.ReplaceAllScreens(ScreenID.START_SCREEN);
         Close();
     }
 

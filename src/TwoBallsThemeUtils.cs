@@ -190,13 +190,17 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
 
     /// <summary>
     /// The previous skin is stored before equipping, because once EquipItem runs the current skin
-    /// is the trial one.
+    /// is the trial one. During another trial the equipped skin is not owned, so the skin from
+    /// before that trial is kept.
     /// </summary>
     public void EquipTryTrialSkin(string clientID)
     {
         SaveDataManager.SetString("FREE_TRIAL_SKIN", clientID);
         BallThemeAccessor currentEquippedSkin = GetCurrentlyEquippedBall();
-        SaveDataManager.SetString("PREVIOUS_SKIN_BEFORE_TRIAL", currentEquippedSkin.clientID);
+        if (IsItemUnlocked(currentEquippedSkin))
+        {
+            SaveDataManager.SetString("PREVIOUS_SKIN_BEFORE_TRIAL", currentEquippedSkin.clientID);
+        }
 
         EquipItem(clientID);
 

@@ -90,6 +90,8 @@ public class SkinTests : GameTest
         Assert.DoesNotContain("PopUpSkin", look);
         Assert.Contains("heart_RED", Balls());
         Assert.Equal(1, EventCount("product_free_trial"));
+        QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.GET_TO_LEVEL_X, new TargetValueMetadata(3));
+        Assert.Contains("Tap to start | 1 | New skin", Run("wait 0.5", "look"));
 
         Boot();
         Assert.Contains("heart_RED", Balls());
@@ -99,6 +101,19 @@ public class SkinTests : GameTest
         Assert.Contains("hexagon_RED", Balls());
         Boot();
         Assert.Contains("hexagon_RED", Balls());
+    }
+
+    [Fact]
+    public void TrialStartedDuringTrialEndsOnSkinFromBeforeFirst()
+    {
+        Run("press OnBallsPressed", "press OnCellPressed 7", "press VideoButtonPressed",
+            "press OnBallsPressed", "press OnCellPressed 5", "press VideoButtonPressed");
+        Assert.Contains("heart_RED", Balls());
+
+        CompleteLevel1();
+
+        Assert.Contains("hexagon_RED", Balls());
+        Assert.Equal("hexagon", SaveDataManager.GetString("OWNED_INVENTORY_ITEMS", ""));
     }
 
     [Fact]
