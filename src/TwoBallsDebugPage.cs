@@ -39,8 +39,14 @@ public class TwoBallsDebugPage : EllavioDebugPage
 	private void GoToLevel(string value)
 	{
 		int level = 0;
-		// A failed parse leaves level at 0.
-		int.TryParse(value, out level);
+		// A failed parse leaves the current level as it is; level 1 is index 0.
+		if (int.TryParse(value, out level))
+		{
+			SaveDataManager.SetInt(BucketProgress.CURRENT_LEVEL, level - 1);
+			MonoSingleton<LevelManager>.Instance.LoadCurrentLevel();
+			TwoBallsBootstrap.Instance.ApplyBackgroundColorFromPalette();
+			TwoBallsScreenManager.ReplaceAllScreens(ScreenID.START_SCREEN);
+		}
 	}
 
 	private void SetPlayerInvincible()

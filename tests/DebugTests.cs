@@ -61,6 +61,18 @@ public class DebugTests : GameTest
     }
 
     [Fact]
+    public void GoToLevelLoadsTypedLevelOnStartScreen()
+    {
+        string look = Run("type Go To Level 3", "look");
+        Assert.Contains("screen SplashScreen: Tap to start | 3 | 4", look);
+        Assert.Contains("level 3 | height 0.00 | distance 0.00 | rotation 0 | background #2D132C", look);
+
+        Run("type Go To Level x");
+        Assert.Equal(2, LevelManager.Instance.GetCurrentLevelIndex());
+        Assert.Contains("screen GameplayScreen: 3 | 4", Run("press OnTapToStartPressed", "look"));
+    }
+
+    [Fact]
     public void ServerRequiringUpdateShowsForceUpgradePopup()
     {
         Assert.DoesNotContain("ForceUpgradePopup", Look());
