@@ -198,6 +198,7 @@ public class XPRewardScreen : UI.Screen
 		
 	private void ConfigPopUp(bool shouldEquipBeFree)
 	{
+		m_shouldEquipBeFree = shouldEquipBeFree;
 		m_cupImage.sprite = m_itemInfo.displayImage;
 		m_cupName.text = TextManager.Get(m_itemInfo.localisationKey);
 
@@ -497,9 +498,10 @@ public class XPRewardScreen : UI.Screen
 				EquipItem();
 				break;
 			
-			// A skipped ad leaves m_isUnlockAnimPlaying true, so the screen takes no more input.
+			// A skipped ad frees the screen again, so the player can close or press Equip again.
 			// Any other result, for example a failure, equips anyway.
 			case AdsManager.VideoResult.Skipped:
+				m_isUnlockAnimPlaying = false;
 				break;
 			
 			default:

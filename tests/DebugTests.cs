@@ -101,8 +101,9 @@ public class DebugTests : GameTest
     }
 
     [Fact]
-    public void RerollGivesAnotherItemThroughAdThenEquipIsReported()
+    public void RerollGivesAnotherItemThroughAdThenEquipIsFreeAndReported()
     {
+        SaveDataManager.SetLong("number_of_prize_unlocks", 2);
         OpenReward();
         string before = Shown("Name");
 
@@ -110,6 +111,7 @@ public class DebugTests : GameTest
         Assert.Contains("[ad] rewarded RewardReroll: finish", output);
         Assert.NotEqual(before, Shown("Name"));
         Assert.Null(Shown("Reroll"));
+        Assert.Null(Shown("Video"));
 
         Assert.DoesNotContain("[ad]", Run("press OnEquipPressed"));
         var reroll = Assert.Single(AnalyticsBackend.Events, e => e.name == "prize_reroll");
@@ -145,6 +147,9 @@ public class DebugTests : GameTest
         string output = Run("ads skip", "press OnEquipPressed");
         Assert.Contains("[ad] rewarded customise_screen_equip_reward_ad: skip", output);
         Assert.False(InventoryItemThemeManager.Instance.IsItemEquipped(Item("stars")));
+        Run("press OnClosePressed", "wait 0.1");
+        Assert.True(m_closed);
+        Assert.True(InventoryItemManager.Instance.GetPlayerOwnsInventoryItem(Item("stars")));
 
         Run("ads finish");
         OpenReward(Item("square"), true);
@@ -166,16 +171,18 @@ public class DebugTests : GameTest
         Assert.Null(Shown("XPLevel"));
 
         XPSettings.xpSystemOn = true;
+        SaveDataManager.SetInt("CURRENT_LEVEL", 3);
         XPBarScreen screen = (XPBarScreen)ScreenManager.Instance.PushScreen("Screens/XPBarScreen", false);
         Run("wait 0.1");
         XPBar bar = Object.FindObjectOfType<XPBar>();
         Assert.Equal(ScreenManager.Instance.GetCanvas().transform, bar.transform.parent);
+        Assert.Equal("4", Shown("XPLevel"));
 
         screen.HideXPBar(true);
         Assert.False(bar.gameObject.activeSelf);
         screen.gameObject.SetActive(false);
         screen.gameObject.SetActive(true);
-        Assert.Equal("1", Shown("XPLevel"));
+        Assert.Equal("4", Shown("XPLevel"));
         screen.gameObject.SetActive(false);
         Assert.Null(Shown("XPLevel"));
     }

@@ -12,6 +12,11 @@ namespace UI
 		[SerializeField]
 		private Text m_levelText;
 
+		private void Start()
+		{
+			SetValues();
+		}
+
 		public void SetValues()
 		{
 			m_levelText.text = XPManager.Instance.GetLevel().ToString();
