@@ -65,9 +65,17 @@ public class LevelUI : Core.Utils.BaseBehaviour
 	void HandleLevelComplete ()
 	{
 	
-		// Fades the next-level image from its current colour to white over half a second;
-		// m_nextLevelImage and m_nextLevelAnim must be assigned or this throws.
-		StartCoroutine( GraphicUtils.ChangeColorInTime (m_nextLevelImage, m_nextLevelImage.color, Color.white, Ease.Type.LINEAR, 0.5f, 0f));
+		// Fades the next-level image from its current colour to white over half a second, or sets
+		// white at once while inactive, where no coroutine can run; m_nextLevelImage and
+		// m_nextLevelAnim must be assigned or this throws.
+		if (gameObject.activeInHierarchy)
+		{
+			StartCoroutine( GraphicUtils.ChangeColorInTime (m_nextLevelImage, m_nextLevelImage.color, Color.white, Ease.Type.LINEAR, 0.5f, 0f));
+		}
+		else
+		{
+			m_nextLevelImage.color = Color.white;
+		}
 		m_nextLevelAnim.PlayAnimation (ANIM_LEVELCOMPLETEFLASH, null, 0f, false);
 	}
 

@@ -65,20 +65,22 @@ public class MoveableObject : BaseBehaviour {
 	{
 		TwoBallsServerObject.TwoBallsGameSettings settings = TwoBallsGameSettingsManager.Instance.GetGameSettings();
 		
-		// Converts the revive distance into time. Example: reviveDistance 3 and gameSpeedModifier
-		// 1.5 rewind the timer by 2.
-		float revive = Mathf.Abs(settings.gameOverSettings.reviveDistance) / settings.gameplaySettings.gameSpeedModifier;
+		// Converts the revive distance into time, then into this object's travel. Example:
+		// reviveDistance 3, gameSpeedModifier 1.5 and m_speed 2 rewind the timer by 4.
+		float revive = Mathf.Abs(settings.gameOverSettings.reviveDistance) / settings.gameplaySettings.gameSpeedModifier * m_speed;
 		
 		m_timer = m_deathTime - revive;
 		
-		// Each step back undoes one leg: it flips direction and adds one leg's travel plus the
-		// pause time.
+		// Each step back undoes one leg: it flips direction, swaps the leg origin and adds one
+		// leg's travel plus the pause, as distance.
 		while(m_timer < 0f)
 		{
 			m_dir *= -1;
-			m_timer += m_vector.magnitude / m_speed;
-			m_timer += m_pauseTime;
+			m_pos = m_dir == -1 ? m_startPos + m_vector : m_startPos;
+			m_timer += m_vector.magnitude + m_pauseTime * m_speed;
 		}
+		
+		transform.position = m_pos + m_vector.normalized * Mathf.Min(m_timer, m_vector.magnitude) * m_dir;
 		
 		m_started = true;
 	}

@@ -63,10 +63,14 @@ public class RotatingConstantObject : BaseBehaviour
 		
 		m_index = m_deathIndex;
 		
+		// Steps back through earlier settings, wrapping round the cycle, when the rewind exceeds
+		// the current step. m_index is one past the step in progress.
 		while(m_timer < 0f)
 		{
-			m_index--;
-			m_timer += m_settings[m_index].y;
+			m_index = m_index > 1 ? m_index - 1 : m_settings.Length;
+			m_rotateAmmount = m_settings[m_index - 1].x;
+			m_time = m_settings[m_index - 1].y;
+			m_timer += m_time;
 		}
 		
 		m_started = true;
@@ -81,6 +85,9 @@ public class RotatingConstantObject : BaseBehaviour
                 m_settings[i].x *= -1f;
             }
         }
+
+        // The current setting was read in Awake, before any flip.
+        m_rotateAmmount *= -1f;
     }
 
 	private void GameOver()
@@ -110,6 +117,9 @@ public class RotatingConstantObject : BaseBehaviour
 		
 		m_timer = 0f;
 		m_deathTime = 0f;
+		
+		m_index = 0;
+		NextSetting();
 	}
 	
 	private void NextSetting()

@@ -68,12 +68,14 @@ public class RotatingObject : BaseBehaviour
 		
 		m_index = m_deathIndex;
 		
-		// Stepping back through earlier settings when the rewind exceeds the current step; m_index
-		// must not go below zero, or m_settings is indexed out of range.
+		// Steps back through earlier settings, wrapping round the cycle, when the rewind exceeds
+		// the current step. m_index is one past the step in progress.
 		while(m_timer < 0f)
 		{
-			m_index--;
-			m_timer += m_settings[m_index].y;
+			m_index = m_index > 1 ? m_index - 1 : m_settings.Length;
+			m_end = Quaternion.Euler(0f, 0f, m_settings[m_index - 1].x);
+			m_time = m_settings[m_index - 1].y;
+			m_timer += m_time;
 		}
 		
 		m_started = true;

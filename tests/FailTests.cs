@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Core.Ads;
 using Core.Utils;
 using TwoBallsServerObject;
@@ -93,6 +95,30 @@ public class FailTests : GameTest
         Assert.Equal(1, SaveDataManager.GetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0));
         GameEvents.SendGameOverEvent();
         Assert.Contains("completed", Run("wait 1.1", "look"));
+    }
+
+    [Fact]
+    public void ReviveRewindsObstaclesByTheReviveDistance()
+    {
+        SaveDataManager.SetBool("FTUE_COMPLETE", true);
+        SaveDataManager.SetInt("CURRENT_LEVEL", 4);
+        Boot();
+        Settings.gameOverSettings.oneLastChanceDisplayPercent = 0;
+        Settings.gameOverSettings.reviveDistance = 5f;
+        Transform slider = Object.FindObjectsOfType<MoveableObject>().OrderBy(m => m.transform.position.y).First().transform;
+        List<float> path = new List<float>();
+        Run("press OnTapToStartPressed");
+        while (EventCount("game_over") == 0)
+        {
+            Commands.Frames(1);
+            path.Add(slider.position.x);
+        }
+
+        Run("press OnOneLastChancePressed");
+
+        Assert.Contains("Get ready", Look());
+        // Five seconds, 300 frames, before the death, then the 3 frames the press lets run.
+        Assert.Equal(path[path.Count - 1 - 300 + 3], slider.position.x, 3);
     }
 
     [Fact]

@@ -145,7 +145,16 @@ public class PlayTests : GameTest
         Teleport(27f);
         Run("wait 0.5");
         Assert.NotEqual(far, sliders[1].position.x);
-        Assert.NotEqual(0f, spinner.rotation.eulerAngles.z);
+        float turned = spinner.rotation.eulerAngles.z;
+        Assert.NotEqual(0f, turned);
+
+        Run("wait 4");
+        Teleport(40f, 90f);
+        RunUntilGameOver();
+        Run("wait 2", "press OnNoThanksPressed", "wait 3", "press OnTapToStartPressed");
+        Teleport(27f);
+        Run("wait 0.5");
+        Assert.Equal(turned, spinner.rotation.eulerAngles.z, 1);
     }
 
     [Fact]
