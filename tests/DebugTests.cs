@@ -179,11 +179,13 @@ public class DebugTests : GameTest
         Assert.Equal("4", Shown("XPLevel"));
 
         screen.HideXPBar(true);
-        Assert.False(bar.gameObject.activeSelf);
         screen.gameObject.SetActive(false);
         screen.gameObject.SetActive(true);
-        Assert.Equal("4", Shown("XPLevel"));
+        Assert.Null(Shown("XPLevel"));
+        screen.HideXPBar(false);
         screen.gameObject.SetActive(false);
         Assert.Null(Shown("XPLevel"));
+        screen.gameObject.SetActive(true);
+        Assert.Equal("4", Shown("XPLevel"));
     }
 }
