@@ -45,10 +45,8 @@ public class LevelServer : BaseServer {
 		m_delegate.GetLevelsSuccess(objHandler);
     }
 
-    /// <summary>
-    /// Failures are dropped here; GetLevelsFail is never called.
-    /// </summary>
     public void GetLevelsFailedCallback(Hashtable error) {
+		m_delegate.GetLevelsFail(error);
     }
 
 	public void CacheCallBack(ResponseObjectHandler objHandler) {

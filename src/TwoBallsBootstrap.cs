@@ -141,16 +141,14 @@ public class TwoBallsBootstrap : Bootstrap
         // Track completion of quest as an analytics event
         int rewardAmount = 0;
         string rewardType = string.Empty;
-        // A null quest skips the reward loop above but fails here, because quest.Rewards is read
-        // without a check.
-        if (quest.Rewards != null && quest.Rewards.Length > 0)
+        if (quest != null && quest.Rewards != null && quest.Rewards.Length > 0)
         {
             // Only the first reward is reported, e.g. amount 5 and type "inventory_item/theme_3".
             rewardAmount = quest.Rewards[0].Ammount;
             rewardType = quest.Rewards[0].ResourceObjectType + "/" + quest.Rewards[0].ResourceCode;
         }
 
-        string questName = quest.Name;
+        string questName = quest != null ? quest.Name : string.Empty;
         if (quest != null)
         {
             SubQuest subQuest = quest.GetSubQuest(0);
@@ -168,7 +166,7 @@ public class TwoBallsBootstrap : Bootstrap
         }
 
         var list = new System.Collections.Generic.List<Dispatcher.Param>();
-        list.Add(new Dispatcher.Param("mission_id", quest.Id));
+        list.Add(new Dispatcher.Param("mission_id", quest != null ? quest.Id : string.Empty));
         list.Add(new Dispatcher.Param("name", questName));
         list.Add(new Dispatcher.Param("amount", rewardAmount));
         list.Add(new Dispatcher.Param("reward_type", rewardType));

@@ -234,6 +234,25 @@ public class PlayTests : GameTest
         Assert.Contains("Slider 3.0..4.0 at 6.0", look);
         Assert.Equal(78f, Object.FindObjectOfType<LevelCompleteEffect>().transform.position.y);
         Assert.Equal("5", Object.FindObjectOfType<StartBlock>().m_numberText.text);
+
+        LevelListener listener = new LevelListener();
+        Run("offline", "wait 6");
+        new LevelServer(listener).GetLevels();
+        Assert.Equal("twoballs/levels", listener.error["endpoint"]);
+    }
+
+    class LevelListener : LevelServer.IDelegate
+    {
+        public System.Collections.Hashtable error;
+
+        public void GetLevelsSuccess(Kanga.ResponseObjectHandler objHandler)
+        {
+        }
+
+        public void GetLevelsFail(System.Collections.Hashtable error)
+        {
+            this.error = error;
+        }
     }
 
     [Fact]
