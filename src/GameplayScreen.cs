@@ -404,7 +404,7 @@ public class GameplayScreen : UI.Screen
 
 		// Replaces this screen with a new gameplay screen, then starts the revive countdown on
 		// that new instance.
-		var onLastChanceScreen = (GameplayScreen)(object)TwoBallsScreenManager.ReplaceScreen(ScreenID.GAMEPLAY_SCREEN, false);
+		var onLastChanceScreen = (GameplayScreen)TwoBallsScreenManager.ReplaceScreen(ScreenID.GAMEPLAY_SCREEN, false);
 		onLastChanceScreen.Revive();
 	}
 

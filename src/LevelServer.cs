@@ -39,7 +39,7 @@ public class LevelServer : BaseServer {
 
 		// The cache callback can fire as well as the success callback, so GetLevelsSuccess may be
 		// called twice for one request.
-		LevelRequest.GetLevels(options, criteria, new CacheSearchCriteria[] { subCriteria }, new Action<Hashtable>(this.GetLevelsFailedCallback), new Action<ResponseObjectHandler>(this.GetLevelsSuccessCallback), new Action<ResponseObjectHandler>(this.CacheCallBack));
+		LevelRequest.GetLevels(options, criteria, new CacheSearchCriteria[] { subCriteria }, GetLevelsFailedCallback, GetLevelsSuccessCallback, CacheCallBack);
     }
     public void GetLevelsSuccessCallback(ResponseObjectHandler objHandler) {
 		m_delegate.GetLevelsSuccess(objHandler);

@@ -59,14 +59,13 @@ public class ScrollViewHelpers : MonoBehaviour
         bool inverse, 
         float thresehold = 0
     ){
-        float index2 = (float)index;
-        float totalCells2 = totalCells;
+        float normalizedPosition = index;
         // For example, index 5 of 20 cells gives 0.25; an offset of 0.1 makes 0.35, and inverse
         // turns that into 0.65.
-        index2 /= totalCells2;
-        index2 += scrollCenterOffset;
+        normalizedPosition /= totalCells;
+        normalizedPosition += scrollCenterOffset;
 		m_scrollToStartPos = m_scrollView.verticalNormalizedPosition;
-		m_scrollToEndPos   = Mathf.Clamp01(index2);
+		m_scrollToEndPos   = Mathf.Clamp01(normalizedPosition);
         if(inverse)
         {
             m_scrollToEndPos = 1.0f - m_scrollToEndPos;
@@ -99,12 +98,11 @@ public class ScrollViewHelpers : MonoBehaviour
 
     public void SnapToSiblingIndex(int index, int totalCells, float scrollCenterOffset = 0)
     {
-        float index2 = (float)index;
-        float totalCells2 = totalCells;
-        index2 /= totalCells2;
+        float normalizedPosition = index;
+        normalizedPosition /= totalCells;
 
-        index2 += scrollCenterOffset;
-        m_scrollToEndPos = Mathf.Clamp01(index2);
+        normalizedPosition += scrollCenterOffset;
+        m_scrollToEndPos = Mathf.Clamp01(normalizedPosition);
 
         // Stopping first keeps Update from overwriting the snapped position.
         StopScrolling();

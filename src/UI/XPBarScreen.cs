@@ -33,7 +33,7 @@ namespace UI
 
 				if (m_XPBar != null)
 				{
-					m_XPBarGO = Instantiate(m_XPBar, mainCanvas.transform) as XPBar;
+					m_XPBarGO = Instantiate(m_XPBar, mainCanvas.transform);
 					m_XPBarGO.gameObject.SetActive(!m_xpBarIsHidden);
 				}
 			}
