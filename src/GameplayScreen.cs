@@ -275,7 +275,7 @@ public class GameplayScreen : UI.Screen
 		if (!m_levelComplete.activeSelf)
 		{
 			m_countdown.SetActive(false);
-			MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.LEVEL_COMPLETE, 2, 1);
+			MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.LEVEL_COMPLETE, AudioVolume.SFX, 1);
 			m_levelComplete.SetActive(true);
 
 			m_completeAnimator.PlayAnimation(ANIM_INTRO, MoveOnFromLevelComplete);
@@ -431,7 +431,7 @@ public class GameplayScreen : UI.Screen
 	/// </summary>
 	public void OnOneLastChancePressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2, 1);
+		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
 
 		if (ShouldOneLastChanceBeFree())
 		{
@@ -461,7 +461,7 @@ public class GameplayScreen : UI.Screen
 
 	public void OnNoThanksPressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, 2, 1);
+		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 
@@ -495,13 +495,13 @@ public class GameplayScreen : UI.Screen
 
 	public void ContinuePressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2, 1);
+		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 
 	public void OnSkipPressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, 2, 1);
+		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 

@@ -293,7 +293,7 @@ public class MicroMenuWidget : BaseBehaviour
     /// </summary>
     public void OnClosedPressed()
     {
-        MonoSingleton<AudioManager>.Instance.Play(AudioClips.BUTTON_NEGATIVE, 2);
+        MonoSingleton<AudioManager>.Instance.Play(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
         m_optionsAnimator.PlayAnimation(ANIM_SETTINGSOUTRO, () =>
         {
             m_optionsAnimator.gameObject.SetActive(false);
@@ -303,7 +303,7 @@ public class MicroMenuWidget : BaseBehaviour
 
     public void OnNoAdsPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         // Checks only that some network is reachable; the store itself is not tested before the
         // purchase starts.
@@ -324,7 +324,7 @@ public class MicroMenuWidget : BaseBehaviour
     {
         // Clears the saved completed-missions count before the shop screen opens.
         SaveDataManager.SetInt("NEW_COMPLETED_MISSIONS_COUNT", 0);
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
  
         TwoBallsScreenManager.PushScreen(ScreenID.SHOP_SCREEN, false);
         Dispatcher.SendEvent(Events.COSMETICS_PRESSED);
@@ -335,7 +335,7 @@ public class MicroMenuWidget : BaseBehaviour
         // Ignored while the panel is open, so repeated taps do not replay the intro.
         if (!m_optionsAnimator.gameObject.activeInHierarchy)
         {
-            MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+            MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
             m_menuAnimator.PlayAnimation(ANIM_MENUSETTINGS, () =>
             {
                 // The panel is activated only after the menu animation ends, so the two animations
@@ -355,7 +355,7 @@ public class MicroMenuWidget : BaseBehaviour
         m_hapticToggleOn.SetActive(MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
 
         MonoSingleton<AudioManager>.Instance.PlayOneShot(
-            MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, 2);
+            MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnSoundTogglePressed()
@@ -366,7 +366,7 @@ public class MicroMenuWidget : BaseBehaviour
         m_audioToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.SFXEnabled);
         m_audioToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.SFXEnabled);
 
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.SFXEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.SFXEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnMusicTogglePressed()
@@ -375,12 +375,12 @@ public class MicroMenuWidget : BaseBehaviour
         m_musicToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.MusicEnabled);
         m_musicToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.MusicEnabled);
 
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.MusicEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.MusicEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnColorBlindTogglePressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool colorblindOn = SaveDataManager.GetBool("COLOR_BLIND_ON", false);
 
@@ -398,7 +398,7 @@ public class MicroMenuWidget : BaseBehaviour
 
     public void OnRestorePurchasesPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool connected = Application.internetReachability != NetworkReachability.NotReachable;
         if (!connected)
@@ -411,7 +411,7 @@ public class MicroMenuWidget : BaseBehaviour
 
     public void OnEmailPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, 2);
+        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool connected = Application.internetReachability != NetworkReachability.NotReachable;
         if (!connected)

@@ -146,7 +146,7 @@ public class RotatingConstantObject : BaseBehaviour
 				
 				if(player != null)
 				{
-					if(player.GetRotatorPosition().y >= m_parentLevel.transform.position.y - 10f)
+					if(player.GetRotatorPosition().y >= m_parentLevel.transform.position.y - MoveableObject.PLAYER_DISTANCE_AWAY_TRIGGER)
 					{
 						m_triggered = true;
 					}

@@ -54,8 +54,7 @@ public class SplashScreen : UI.Screen
     public void OnTapToStartPressed()
     {
         TwoBallsThemeUtils.Instance.GameStartedThemeCheck();
-        // Second argument passed to PlayOneShot alongside the start clip.
-        AudioManager.Instance.PlayOneShot(AudioClips.START_PRESSED, 2);
+        AudioManager.Instance.PlayOneShot(AudioClips.START_PRESSED, AudioVolume.SFX);
         TwoBallsScreenManager.ReplaceScreen(ScreenID.GAMEPLAY_SCREEN, false);
         GameEvents.SendLevelStartedEvent();
     }
