@@ -89,7 +89,7 @@ public class GameplayScreen : UI.Screen
 		base.Start();
 		m_levelBar = Instantiate(m_levelBarPrefab, transform);
 		// Level index is zero based, so index 0 shows as level 1 on the bar.
-		m_levelBar.Configure(MonoSingleton<LevelManager>.Instance.GetCurrentLevelIndex() + 1);
+		m_levelBar.Configure(LevelManager.Instance.GetCurrentLevelIndex() + 1);
 	}
 
 	public void Revive()
@@ -140,7 +140,7 @@ public class GameplayScreen : UI.Screen
 		yield return new WaitForSeconds(GAME_OVER_DELAY);
 
 		// Distance factor runs 0 to 1; 0.734 shows as 73 percent after rounding.
-		float finishPercent = MonoSingleton<LevelManager>.Instance.GetPlayerDistanceMovedFactor() * 100f;
+		float finishPercent = LevelManager.Instance.GetPlayerDistanceMovedFactor() * 100f;
 		m_perentText.text = string.Format(TextManager.Get("LevelBar.Percent"), Mathf.RoundToInt(finishPercent));
 
 		m_levelFailed.SetActive(true);
@@ -162,7 +162,7 @@ public class GameplayScreen : UI.Screen
 		}
 		else
 		{
-			MonoSingleton<LevelManager>.Instance.SendOneLastChanceAnalyticEvent();
+			LevelManager.Instance.SendOneLastChanceAnalyticEvent();
 		}
 
 		TwoBallsGameSettings settings = TwoBallsGameSettingsManager.Instance.GetGameSettings();
@@ -275,7 +275,7 @@ public class GameplayScreen : UI.Screen
 		if (!m_levelComplete.activeSelf)
 		{
 			m_countdown.SetActive(false);
-			MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.LEVEL_COMPLETE, AudioVolume.SFX, 1);
+			AudioManager.Instance.PlayOneShot(AudioClips.LEVEL_COMPLETE, AudioVolume.SFX, 1);
 			m_levelComplete.SetActive(true);
 
 			m_completeAnimator.PlayAnimation(ANIM_INTRO, MoveOnFromLevelComplete);
@@ -290,7 +290,7 @@ public class GameplayScreen : UI.Screen
 		totalChallenges++;
 		SaveDataManager.SetInt("CHALLENGES_COMPLETED", totalChallenges);
 
-		MonoSingleton<MenuObserver>.Instance.FireTrigger(MenuObserver.Triggers.COMPLETED_CHALLENGE, totalChallenges);
+		MenuObserver.Instance.FireTrigger(MenuObserver.Triggers.COMPLETED_CHALLENGE, totalChallenges);
 	}
 
 	/// <summary>
@@ -299,7 +299,7 @@ public class GameplayScreen : UI.Screen
 	/// </summary>
 	void MoveOnFromLevelComplete()
 	{
-		MonoSingleton<TwoBallsThemeUtils>.Instance.TryUnequipFreeTrialSkin();
+		TwoBallsThemeUtils.Instance.TryUnequipFreeTrialSkin();
 
 		CameraTracker camTracker = Camera.main.GetComponent<CameraTracker>();
 		camTracker.DoLevelCompleteTransition();
@@ -312,7 +312,7 @@ public class GameplayScreen : UI.Screen
 		yield return new WaitForSeconds(0.3f);
 
 		// Reloads the level before ending the camera transition and swapping to the start screen.
-		MonoSingleton<LevelManager>.Instance.LoadCurrentLevel();
+		LevelManager.Instance.LoadCurrentLevel();
 
 		CameraTracker camTracker = Camera.main.GetComponent<CameraTracker>();
 		camTracker.LevelCompleteTransitionFinished();
@@ -351,7 +351,7 @@ public class GameplayScreen : UI.Screen
 		}
 
 		TwoBallsGameSettings settings = TwoBallsGameSettingsManager.Instance.GetGameSettings();
-		float distTravelled = MonoSingleton<LevelManager>.Instance.GetPlayerDistanceMovedFactor() * 100f;
+		float distTravelled = LevelManager.Instance.GetPlayerDistanceMovedFactor() * 100f;
 
 		int roundedDist = Mathf.RoundToInt(distTravelled);
 
@@ -415,7 +415,7 @@ public class GameplayScreen : UI.Screen
 		if (settings != null && settings.adSettings != null)
 		{
 			bool noAdsGivesOneLine = settings.adSettings.noAdsGivesOneLastChanceFree;
-			bool hasNoAds = MonoSingleton<ProductManager>.Instance.HasPurchasedNoAds();
+			bool hasNoAds = ProductManager.Instance.HasPurchasedNoAds();
 
 			return noAdsGivesOneLine && hasNoAds;
 		}
@@ -431,7 +431,7 @@ public class GameplayScreen : UI.Screen
 	/// </summary>
 	public void OnOneLastChancePressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
+		AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
 
 		if (ShouldOneLastChanceBeFree())
 		{
@@ -461,7 +461,7 @@ public class GameplayScreen : UI.Screen
 
 	public void OnNoThanksPressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
+		AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 
@@ -490,18 +490,18 @@ public class GameplayScreen : UI.Screen
 			}
 		}
 
-		MonoSingleton<LevelManager>.Instance.DoLevelFailedTransition();
+		LevelManager.Instance.DoLevelFailedTransition();
 	}
 
 	public void ContinuePressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
+		AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 
 	public void OnSkipPressed()
 	{
-		MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
+		AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX, 1);
 		LeaveGameOver();
 	}
 

@@ -20,7 +20,7 @@ public class Level : BaseBehaviour
 	protected override void Awake()
 	{
 		base.Awake();
-		MonoSingleton<LevelManager>.Instance.RegisterLevelChunk(this);
+		LevelManager.Instance.RegisterLevelChunk(this);
 	}
 
 	/// <summary>
@@ -38,15 +38,15 @@ public class Level : BaseBehaviour
 			playerObject.transform.position = Vector3.zero;
 			m_rotator = playerObject.GetComponent<PlayerRotator>();
 
-			GameObject startNumberGO = Instantiate(MonoSingleton<LevelManager>.Instance.m_prefablevelStartNumber);
+			GameObject startNumberGO = Instantiate(LevelManager.Instance.m_prefablevelStartNumber);
 			startNumberGO.transform.SetParent(m_scenery, false);
 			StartBlock startblock = startNumberGO.GetComponent<StartBlock>();
-			startblock.m_numberText.text = (MonoSingleton<LevelManager>.Instance.GetCurrentLevelIndex() + 1).ToString();
+			startblock.m_numberText.text = (LevelManager.Instance.GetCurrentLevelIndex() + 1).ToString();
 		}
 
 		if (last)
 		{
-			GameObject winnerBlockGO = Instantiate(MonoSingleton<LevelManager>.Instance.GetPrefabWinnerBlock());
+			GameObject winnerBlockGO = Instantiate(LevelManager.Instance.GetPrefabWinnerBlock());
 			winnerBlockGO.transform.SetParent(m_endTransform);
 			Vector3 winnerBlockPos = m_endTransform.transform.position;
 			// Raised by WINNER_BLOCK_POS_OFFSET above the end transform's world position.

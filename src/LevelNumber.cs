@@ -12,7 +12,7 @@ public class LevelNumber : Core.Utils.BaseBehaviour
 		base.OnEnable ();
 		// The level index is zero-based, so one is added for display, and m_adjustment shifts it
 		// further; index 0 with adjustment 0 shows 1.
-		int level = Core.Utils.MonoSingleton<LevelManager>.Instance.GetCurrentLevelIndex () + 1 + m_adjustment;
+		int level = LevelManager.Instance.GetCurrentLevelIndex () + 1 + m_adjustment;
 		m_level.text = string.Format (Core.Localisation.TextManager.Get ("LevelNumber.Level"), level);
 	}
 }

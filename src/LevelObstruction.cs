@@ -10,7 +10,7 @@ public class LevelObstruction : Core.Utils.BaseBehaviour {
 	protected override void Awake ()
 	{
 		base.Awake ();
-		TwoBallsServerObject.Palette palette = TwoBallsPaletteManager.Instance.GetPalette (Core.Utils.MonoSingleton<LevelManager>.Instance.GetCurrentLevelIndex());
+		TwoBallsServerObject.Palette palette = TwoBallsPaletteManager.Instance.GetPalette (LevelManager.Instance.GetCurrentLevelIndex());
 		ConfigureForPalette (palette);
 	}
 

@@ -202,7 +202,7 @@ public class MicroMenuWidget : BaseBehaviour
         base.OnEnable();
         ResetNotificationCount();
         ResetMissionIcons();
-        MonoSingleton<NotificationRefresher>.Instance.RefreshLocalNotifications();
+        NotificationRefresher.Instance.RefreshLocalNotifications();
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ public class MicroMenuWidget : BaseBehaviour
     {
         base.OnReEnable();
         ResetNotificationCount();
-        MonoSingleton<NotificationRefresher>.Instance.RefreshLocalNotifications();
+        NotificationRefresher.Instance.RefreshLocalNotifications();
         ResetMissionIcons();
     }
 
@@ -222,17 +222,17 @@ public class MicroMenuWidget : BaseBehaviour
     /// </summary>
     private void Configure()
     {
-        m_audioToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.SFXEnabled);
-        m_audioToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.SFXEnabled);
+        m_audioToggleOn.SetActive(AudioManager.Instance.SFXEnabled);
+        m_audioToggleOff.SetActive(!AudioManager.Instance.SFXEnabled);
 
-        m_musicToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.MusicEnabled);
-        m_musicToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.MusicEnabled);
+        m_musicToggleOn.SetActive(AudioManager.Instance.MusicEnabled);
+        m_musicToggleOff.SetActive(!AudioManager.Instance.MusicEnabled);
 
         //Only shows this button if this device supports haptcis
-        if (MonoSingleton<HapticFeedbackManager>.Instance.DeviceSupportsHaptic())
+        if (HapticFeedbackManager.Instance.DeviceSupportsHaptic())
         {
-            m_hapticToggleOff.SetActive(!MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
-            m_hapticToggleOn.SetActive(MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
+            m_hapticToggleOff.SetActive(!HapticFeedbackManager.Instance.HapticEnabled);
+            m_hapticToggleOn.SetActive(HapticFeedbackManager.Instance.HapticEnabled);
             m_hapticToggle.SetActive(true);
         }
         else
@@ -293,7 +293,7 @@ public class MicroMenuWidget : BaseBehaviour
     /// </summary>
     public void OnClosedPressed()
     {
-        MonoSingleton<AudioManager>.Instance.Play(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
+        AudioManager.Instance.Play(AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
         m_optionsAnimator.PlayAnimation(ANIM_SETTINGSOUTRO, () =>
         {
             m_optionsAnimator.gameObject.SetActive(false);
@@ -303,7 +303,7 @@ public class MicroMenuWidget : BaseBehaviour
 
     public void OnNoAdsPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         // Checks only that some network is reachable; the store itself is not tested before the
         // purchase starts.
@@ -317,14 +317,14 @@ public class MicroMenuWidget : BaseBehaviour
         Dispatcher.SendEvent(Events.NO_ADS_PRESSED, "location", "home");
 
         // NoAdsFinished runs with the outcome; only success hides the button.
-        MonoSingleton<ProductManager>.Instance.BuyNoAds(NoAdsFinished);
+        ProductManager.Instance.BuyNoAds(NoAdsFinished);
     }
 
     public void OnBallsPressed()
     {
         // Clears the saved completed-missions count before the shop screen opens.
         SaveDataManager.SetInt("NEW_COMPLETED_MISSIONS_COUNT", 0);
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
  
         TwoBallsScreenManager.PushScreen(ScreenID.SHOP_SCREEN, false);
         Dispatcher.SendEvent(Events.COSMETICS_PRESSED);
@@ -335,7 +335,7 @@ public class MicroMenuWidget : BaseBehaviour
         // Ignored while the panel is open, so repeated taps do not replay the intro.
         if (!m_optionsAnimator.gameObject.activeInHierarchy)
         {
-            MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+            AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
             m_menuAnimator.PlayAnimation(ANIM_MENUSETTINGS, () =>
             {
                 // The panel is activated only after the menu animation ends, so the two animations
@@ -349,38 +349,38 @@ public class MicroMenuWidget : BaseBehaviour
     public void OnHapticPressed()
     {
         // Toggles first, then reads the new state back for the icons and the click sound.
-        MonoSingleton<HapticFeedbackManager>.Instance.SetHapticEnable(
-            !MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
-        m_hapticToggleOff.SetActive(!MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
-        m_hapticToggleOn.SetActive(MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled);
+        HapticFeedbackManager.Instance.SetHapticEnable(
+            !HapticFeedbackManager.Instance.HapticEnabled);
+        m_hapticToggleOff.SetActive(!HapticFeedbackManager.Instance.HapticEnabled);
+        m_hapticToggleOn.SetActive(HapticFeedbackManager.Instance.HapticEnabled);
 
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(
-            MonoSingleton<HapticFeedbackManager>.Instance.HapticEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(
+            HapticFeedbackManager.Instance.HapticEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnSoundTogglePressed()
     {
         // The click sound plays after the toggle, so switching sound effects off uses the new
         // setting when BUTTON_NEGATIVE plays.
-        MonoSingleton<AudioManager>.Instance.SetSFXEnable(!MonoSingleton<AudioManager>.Instance.SFXEnabled);
-        m_audioToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.SFXEnabled);
-        m_audioToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.SFXEnabled);
+        AudioManager.Instance.SetSFXEnable(!AudioManager.Instance.SFXEnabled);
+        m_audioToggleOn.SetActive(AudioManager.Instance.SFXEnabled);
+        m_audioToggleOff.SetActive(!AudioManager.Instance.SFXEnabled);
 
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.SFXEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioManager.Instance.SFXEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnMusicTogglePressed()
     {
-        MonoSingleton<AudioManager>.Instance.SetMusicEnable(!MonoSingleton<AudioManager>.Instance.MusicEnabled);
-        m_musicToggleOn.SetActive(MonoSingleton<AudioManager>.Instance.MusicEnabled);
-        m_musicToggleOff.SetActive(!MonoSingleton<AudioManager>.Instance.MusicEnabled);
+        AudioManager.Instance.SetMusicEnable(!AudioManager.Instance.MusicEnabled);
+        m_musicToggleOn.SetActive(AudioManager.Instance.MusicEnabled);
+        m_musicToggleOff.SetActive(!AudioManager.Instance.MusicEnabled);
 
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(MonoSingleton<AudioManager>.Instance.MusicEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioManager.Instance.MusicEnabled ? AudioClips.BUTTON_POSITIVE : AudioClips.BUTTON_NEGATIVE, AudioVolume.SFX);
     }
 
     public void OnColorBlindTogglePressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool colorblindOn = SaveDataManager.GetBool("COLOR_BLIND_ON", false);
 
@@ -392,13 +392,13 @@ public class MicroMenuWidget : BaseBehaviour
         m_colorBlindOn.SetActive(colorblindOn);
         m_colorBlindOff.SetActive(!colorblindOn);
 
-        MonoSingleton<LevelManager>.Instance.LoadCurrentLevel();
+        LevelManager.Instance.LoadCurrentLevel();
         TwoBallsBootstrap.Instance.ApplyBackgroundColorFromPalette();
     }
 
     public void OnRestorePurchasesPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool connected = Application.internetReachability != NetworkReachability.NotReachable;
         if (!connected)
@@ -406,12 +406,12 @@ public class MicroMenuWidget : BaseBehaviour
             PopupBase.ShowPopup<PopupNoConnection>("Prefabs/PopUps/PopUpNoConnection", null);
             return;
         }
-        MonoSingleton<ProductManager>.Instance.RestorePurchases(PurchasesRestored);
+        ProductManager.Instance.RestorePurchases(PurchasesRestored);
     }
 
     public void OnEmailPressed()
     {
-        MonoSingleton<AudioManager>.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
+        AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
 
         bool connected = Application.internetReachability != NetworkReachability.NotReachable;
         if (!connected)
@@ -428,7 +428,7 @@ public class MicroMenuWidget : BaseBehaviour
     /// </summary>
     private void CreateFeedbackEmail()
     {
-        string playerId = MonoSingleton<PlayerHandler>.Instance.GetPlayerID();
+        string playerId = PlayerHandler.Instance.GetPlayerID();
         string gameName = TextManager.Get("Generic.GameName");
         string recipient = string.Format(TextManager.Get("Feedback.EmailRecipient"), gameName);
         string subject = MyEscapeURL(string.Format(TextManager.Get("Feedback.EmailSubject"), gameName));
@@ -453,9 +453,9 @@ public class MicroMenuWidget : BaseBehaviour
     {
         if (result == ProductManager.PurchaseResult.SUCCESS)
         {
-            if (MonoSingleton<ProductManager>.Instance.HasPurchasedNoAds())
+            if (ProductManager.Instance.HasPurchasedNoAds())
             {
-                MonoSingleton<AdsManager>.Instance.OnPurchasedNoAds();
+                AdsManager.Instance.OnPurchasedNoAds();
             }
         }
     }
@@ -470,7 +470,7 @@ public class MicroMenuWidget : BaseBehaviour
 
     private void UpdateNoAdsButton()
     {
-        m_buttonNoAds.SetActive(!MonoSingleton<ProductManager>.Instance.HasPurchasedNoAds());
+        m_buttonNoAds.SetActive(!ProductManager.Instance.HasPurchasedNoAds());
     }
 
     /// <summary>
@@ -483,7 +483,7 @@ public class MicroMenuWidget : BaseBehaviour
             return;
         }
 
-        MonoSingleton<AdsManager>.Instance.OnPurchasedNoAds();
+        AdsManager.Instance.OnPurchasedNoAds();
         m_buttonNoAds.SetActive(false);
     }
 }

@@ -10,7 +10,7 @@ public class StartBlock : MonoBehaviour
 
     public void Awake()
     {
-        Palette palette = TwoBallsPaletteManager.Instance.GetPalette(MonoSingleton<LevelManager>.Instance.GetCurrentLevelIndex());
+        Palette palette = TwoBallsPaletteManager.Instance.GetPalette(LevelManager.Instance.GetCurrentLevelIndex());
         if (palette != null)
         {
             Color color = TwoBallsPaletteManager.Instance.GetColorFromHex(palette.startFinish);

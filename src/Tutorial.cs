@@ -93,7 +93,7 @@ public class Tutorial : BaseBehaviour
         m_tutorial2.SetActive(false);
         m_tutorial3.SetActive(false);
 
-        PlayerRotator player = MonoSingleton<LevelManager>.Instance.GetPlayer();
+        PlayerRotator player = LevelManager.Instance.GetPlayer();
         player.SetTutorialSpeedReduce(1);
     }
 
@@ -101,7 +101,7 @@ public class Tutorial : BaseBehaviour
     {
         base.Update();
 
-        PlayerRotator player = MonoSingleton<LevelManager>.Instance.GetPlayer();
+        PlayerRotator player = LevelManager.Instance.GetPlayer();
         if(player != null)
         {
             float currentRotation = Mathf.Abs(player.GetRotation()) % 180;

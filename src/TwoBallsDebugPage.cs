@@ -43,7 +43,7 @@ public class TwoBallsDebugPage : EllavioDebugPage
 		if (int.TryParse(value, out level))
 		{
 			SaveDataManager.SetInt(BucketProgress.CURRENT_LEVEL, level - 1);
-			MonoSingleton<LevelManager>.Instance.LoadCurrentLevel();
+			LevelManager.Instance.LoadCurrentLevel();
 			TwoBallsBootstrap.Instance.ApplyBackgroundColorFromPalette();
 			TwoBallsScreenManager.ReplaceAllScreens(ScreenID.START_SCREEN);
 		}
@@ -59,7 +59,7 @@ public class TwoBallsDebugPage : EllavioDebugPage
     {
 		// Assumes the AB client already has a current group, because group.m_name is read with no
 		// null check.
-		Kanga.ClientAB.Group group = MonoSingleton<Kanga.ClientAB>.Instance.GetCurrentGroup();
+		Kanga.ClientAB.Group group = Kanga.ClientAB.Instance.GetCurrentGroup();
 		m_debugText.Add(new DebugTextConfig("Client AB Group: " + group.m_name, Color.black, 14, TextAnchor.MiddleCenter));
 	}
 }

@@ -23,19 +23,19 @@ public static class TwoBallsScreenManager
     public static Screen PushScreen(ScreenID screen, bool pushBehind = false)
     {
         string screenName = GetScreenName(screen);
-        return Core.Utils.MonoSingleton<ScreenManager>.Instance.PushScreen(screenName, pushBehind);
+        return ScreenManager.Instance.PushScreen(screenName, pushBehind);
     }
 
     public static Screen ReplaceScreen(ScreenID screen, bool pushBehind = false)
     {
         string screenName = GetScreenName(screen);
-        return Core.Utils.MonoSingleton<ScreenManager>.Instance.ReplaceScreen(screenName, pushBehind);
+        return ScreenManager.Instance.ReplaceScreen(screenName, pushBehind);
     }
 
     public static void ReplaceAllScreens(ScreenID screen)
     {
         string screenName = GetScreenName(screen);
-        Core.Utils.MonoSingleton<ScreenManager>.Instance.ReplaceAllScreens(screenName);
+        ScreenManager.Instance.ReplaceAllScreens(screenName);
     }
     #endregion
 

@@ -100,7 +100,7 @@ public class XPRewardScreen : UI.Screen
 	/// </summary>
 	public virtual void Config(System.Action closeScreenCallBack, KangaObjects.InventoryItem itemToGivePlayer = null, bool shouldEquipBeFree = false, bool showRerollButton = true)
 	{
-		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+		GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 
 		m_watchVideoToEquip = xpSystemSettings.watchVideoToEquip;
@@ -144,7 +144,7 @@ public class XPRewardScreen : UI.Screen
 
 	private void TryShowLaterButton()
 	{
-		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+		GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 		// Later stays hidden for the first delayLaterButtonForXLevels prizes; for example, a
 		// setting of 3 shows it from the fourth prize on.
@@ -304,7 +304,7 @@ public class XPRewardScreen : UI.Screen
 
 	private void InitButtons()
 	{
-		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+		GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 
 		// Two-stage flow: show only Reroll and No thanks first; No thanks then shows the normal
@@ -370,7 +370,7 @@ public class XPRewardScreen : UI.Screen
 	
 	private void SendRewardAnalytics(string clientID, bool equip,bool wasLaterShown)
 	{
-		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+		GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 
 		var analyticsParams = new Dispatcher.Param[5];
@@ -388,7 +388,7 @@ public class XPRewardScreen : UI.Screen
 
 	private void SendRerollAnalyticEvents(string clientIDOld,string clientIDNew, bool equip)
 	{
-		GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+		GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 		GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 
 		var analyticsParams = new Dispatcher.Param[4];

@@ -14,7 +14,7 @@ public class DebugTests : GameTest
 
     static GameSettings.XPSystemSettings XPSettings
     {
-        get { return MonoSingleton<GameSettingsManager>.Instance.GetGameSettings().xpSystemSettings; }
+        get { return GameSettingsManager.Instance.GetGameSettings().xpSystemSettings; }
     }
 
     static InventoryItem Item(string clientID)

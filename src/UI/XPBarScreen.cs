@@ -25,11 +25,11 @@ namespace UI
 		protected override void Start()
 		{
 			base.Start();
-			GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
+			GameSettings gameSettings = GameSettingsManager.Instance.GetGameSettings();
 			GameSettings.XPSystemSettings xpSystemSettings = gameSettings.xpSystemSettings;
 			if (xpSystemSettings.xpSystemOn)
 			{
-				Canvas mainCanvas = MonoSingleton<ScreenManager>.Instance.GetCanvas();
+				Canvas mainCanvas = ScreenManager.Instance.GetCanvas();
 
 				if (m_XPBar != null)
 				{
