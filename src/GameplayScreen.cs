@@ -414,10 +414,10 @@ public class GameplayScreen : UI.Screen
 
 		if (settings != null && settings.adSettings != null)
 		{
-			bool noAdsGivesOneLine = settings.adSettings.noAdsGivesOneLastChanceFree;
+			bool noAdsGivesOneLastChanceFree = settings.adSettings.noAdsGivesOneLastChanceFree;
 			bool hasNoAds = ProductManager.Instance.HasPurchasedNoAds();
 
-			return noAdsGivesOneLine && hasNoAds;
+			return noAdsGivesOneLastChanceFree && hasNoAds;
 		}
 
 		return false;

@@ -461,9 +461,9 @@ public class MicroMenuWidget : BaseBehaviour
     }
 
     /// <summary>
-    /// The fetched flag is ignored; the button is refreshed on every inventory fetch.
+    /// The success flag is ignored; the button is refreshed on every inventory fetch.
     /// </summary>
-    private void HandleFetchedInventory(bool k)
+    private void HandleFetchedInventory(bool success)
     {
         UpdateNoAdsButton();
     }

@@ -99,10 +99,10 @@ public class PopUpSkin : PopupBase
         // Set requirement text
         m_videoButtonText.text = TextManager.Get("Customise.MissionRequirementButton");
 
-        InventoryItem accessor = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_data.itemAccessor.clientID);
+        InventoryItem item = InventoryItemManager.Instance.GetInventoryItemWithClientID(m_data.itemAccessor.clientID);
         // The quest is found through the item's reward code, so a theme with no granting quest
         // leaves the default text.
-        Quest quest = QuestSystem.Instance.GetQuestByRewardResourceCode(accessor.code, true);
+        Quest quest = QuestSystem.Instance.GetQuestByRewardResourceCode(item.code, true);
         if (quest != null)
         {
             SubQuest subQuest = quest.GetSubQuest(0);

@@ -178,20 +178,18 @@ public class TwoBallsCustomiseScreen : UI.Screen
     /// </summary>
     private void Refresh(TwoBallsCustomiseCell.CellData data)
     {
-        int cellsWithNotification = 0;
+        int unlockedCount = 0;
 
         foreach (TwoBallsCustomiseCell cell in m_cells)
         {
             cell.Refresh();
             if (cell.IsCellUnlocked())
             {
-                // This counts unlocked cells; the variable name notwithstanding, notifications are
-                // not involved.
-                cellsWithNotification++;
+                unlockedCount++;
             }
         }
 
-        SetUnlockCount(cellsWithNotification);
+        SetUnlockCount(unlockedCount);
     }
 
     #endregion

@@ -87,7 +87,7 @@ public class TwoBallsGameSettingsManager : GameSettingsManager
     /// Cross-promotion ads share this timestamp, so they also reset the global interstitial
     /// cooldown.
     /// </summary>
-    private void UpdateLastInterstialAdTime(string time)
+    private void UpdateLastInterstialAdTime(string location)
     {
         s_timeSinceLastInterstitial = Date.GetEpochTimeMills();
     }
