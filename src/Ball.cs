@@ -263,7 +263,7 @@ public class Ball : BaseBehaviour {
 	{
 		// The quest event is sent before the Block lookup, so it counts even when the object has
 		// no Block.
-		QuestSystem.Instance.SendQuestObjectiveEvent ("SuccessfullyGoThroughXColouredGates", new TargetValueMetadata (1));
+		QuestSystem.Instance.SendQuestObjectiveEvent (ObjectiveEvents.SUCCESSFULLY_GO_THROUGH_X_COLORED_GATES, new TargetValueMetadata (1));
 
 		Block blockCol = col.GetComponent<Block>();
 		if (blockCol)
@@ -337,10 +337,10 @@ public class Ball : BaseBehaviour {
 			Destroy(particles.gameObject, COLLISION_PARTICLE_LIFETIME);
 
 			if(col.gameObject.GetComponent<MoveableObject>() != null){
-				QuestSystem.Instance.SendQuestObjectiveEvent ("HitXMovingObjects", new TargetValueMetadata (1));
+				QuestSystem.Instance.SendQuestObjectiveEvent (ObjectiveEvents.HIT_X_MOVING_OBJECTS, new TargetValueMetadata (1));
 			}
 			if(col.gameObject.GetComponent<RotatingConstantObject>() != null || col.gameObject.GetComponent<RotatingObject>() != null){
-				QuestSystem.Instance.SendQuestObjectiveEvent ("HitXRotatingObjects", new TargetValueMetadata (1));
+				QuestSystem.Instance.SendQuestObjectiveEvent (ObjectiveEvents.HIT_X_ROTATING_OBJECTS, new TargetValueMetadata (1));
 			}
 
             Debug.Log("bad Collision detected");

@@ -153,8 +153,8 @@ public class GameplayScreen : UI.Screen
 		{
 			ObjectiveEvents.GameOverCountPerLevel++;
 
-			QuestSystem.Instance.SendQuestObjectiveEvent("GetXGameOversInALevel", new TargetValueMetadata(ObjectiveEvents.GameOverCountPerLevel));
-			QuestSystem.Instance.SendQuestObjectiveEvent("GetXGameOvers", new TargetValueMetadata(1));
+			QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.GET_X_GAMEOVERS_IN_A_LEVEL, new TargetValueMetadata(ObjectiveEvents.GameOverCountPerLevel));
+			QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.GET_X_GAMEOVERS, new TargetValueMetadata(1));
 
 			int fails = SaveDataManager.GetInt("CURRENT_LEVEL_FAILS", 0);
 			fails++;
@@ -399,7 +399,7 @@ public class GameplayScreen : UI.Screen
 		useCount++;
 		SaveDataManager.SetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", useCount);
 
-		QuestSystem.Instance.SendQuestObjectiveEvent("UseXRevives", new TargetValueMetadata(1));
+		QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.USE_X_REVIVES, new TargetValueMetadata(1));
 		GameEvents.SendReviveEvent();
 
 		// Replaces this screen with a new gameplay screen, then starts the revive countdown on
@@ -473,7 +473,7 @@ public class GameplayScreen : UI.Screen
 	{
 		AnalyticHelper.Reset();
 
-		if (AdsManager.Instance.TryToShowInterstitial("interstitial_gameover"))
+		if (AdsManager.Instance.TryToShowInterstitial(TwoBallsGameSettingsManager.INTERSTITAL_GAMEOVER))
 		{
 			TwoBallsScreenManager.ReplaceAllScreens(ScreenID.START_SCREEN);
 		}

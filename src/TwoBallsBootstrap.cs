@@ -171,7 +171,7 @@ public class TwoBallsBootstrap : Bootstrap
         list.Add(new Dispatcher.Param("amount", rewardAmount));
         list.Add(new Dispatcher.Param("reward_type", rewardType));
 
-        Dispatcher.SendEvent("mission_complete", list.ToArray());
+        Dispatcher.SendEvent(Events.MISSION_COMPLETE, list.ToArray());
     }
 
     #endregion
@@ -330,7 +330,7 @@ public class TwoBallsBootstrap : Bootstrap
     {
         SaveDataManager.SetInt("NUMBER_OF_DAYS_PLAYED", daysPlayed);
         SaveDataManager.SetLong("LAST_DAY_PLAYED", Core.Utils.Date.GetEpochTimeMills());
-        QuestSystem.Instance.SendQuestObjectiveEvent("PlayXDays", new TargetValueMetadata(1));
+        QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.PLAY_X_DAYS, new TargetValueMetadata(1));
     }
 
     #endregion

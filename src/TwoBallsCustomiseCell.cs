@@ -234,7 +234,7 @@ public class TwoBallsCustomiseCell : BaseBehaviour
 
             case CellState.LOCKED:
                 // Show unlock requirements popUp
-                PopUpSkin popUp = PopupBase.ShowPopup<PopUpSkin>("Prefabs/PopUps/PopUpSkin");
+                PopUpSkin popUp = PopupBase.ShowPopup<PopUpSkin>(PopUpSkin.PREFAB_NAME);
                 popUp.Config(m_cellData, m_unlockType, m_pressedCallback);
                 break;
 

@@ -211,7 +211,7 @@ public class TwoBallsCustomiseScreen : UI.Screen
 
         // The interstitial may show on leaving the screen, subject to the location rule set at
         // bootstrap.
-        AdsManager.Instance.TryToShowInterstitial("interstitial_customise");
+        AdsManager.Instance.TryToShowInterstitial(TwoBallsGameSettingsManager.INTERSTITAL_CUSTOMISE);
 
         AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_NEGATIVE);
         ScreenManager.Instance.PopScreen();

@@ -383,7 +383,7 @@ public class XPRewardScreen : UI.Screen
 		if(xpSystemSettings.twoStageUnlockReroll)
 			unlockStyle = "two_step";
 		analyticsParams[4] = new Dispatcher.Param{name = "unlock_offered", value = unlockStyle};
-		Dispatcher.SendEvent("prize_awarded", analyticsParams);
+		Dispatcher.SendEvent(Events.PRIZE_AWARDED, analyticsParams);
 	}
 
 	private void SendRerollAnalyticEvents(string clientIDOld,string clientIDNew, bool equip)
@@ -400,7 +400,7 @@ public class XPRewardScreen : UI.Screen
 			unlockStyle = "two_step";
 		analyticsParams[3] = new Dispatcher.Param{name = "unlock_offered", value = unlockStyle};
 		
-		Dispatcher.SendEvent("prize_reroll", analyticsParams);		
+		Dispatcher.SendEvent(Events.PRIZE_REROLL, analyticsParams);		
 	}
 
 	public void OnNoThanksPressed()
@@ -528,7 +528,7 @@ public class XPRewardScreen : UI.Screen
 
 		string category= m_itemInfo.category;
 		UIEvents.SendXPRewardEquip( category );
-		Dispatcher.SendEvent( "costmetics_changed", "location", "game" );
+		Dispatcher.SendEvent( Events.COSMETICS_CHANGED, "location", "game" );
 	}
 
 	public void RewardOpenLoop()
