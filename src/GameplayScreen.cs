@@ -145,7 +145,7 @@ public class GameplayScreen : UI.Screen
 
 		m_levelFailed.SetActive(true);
 
-		int numberOfOneLastChanceUsed = SaveDataManager.GetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0);
+		int numberOfOneLastChanceUsed = SaveDataManager.GetInt(BucketProgress.NUMBER_OF_ONE_LAST_CHANCE_USED, 0);
 
 		// Fail counters and quests advance only while no revive has been used in this level; a
 		// fail after a revive sends the revive analytic event instead.
@@ -286,9 +286,9 @@ public class GameplayScreen : UI.Screen
 
 	void SetChallengeComplete()
 	{
-		int totalChallenges = SaveDataManager.GetInt("CHALLENGES_COMPLETED", 0);
+		int totalChallenges = SaveDataManager.GetInt(BucketProgress.CHALLENGES_COMPLETED, 0);
 		totalChallenges++;
-		SaveDataManager.SetInt("CHALLENGES_COMPLETED", totalChallenges);
+		SaveDataManager.SetInt(BucketProgress.CHALLENGES_COMPLETED, totalChallenges);
 
 		MenuObserver.Instance.FireTrigger(MenuObserver.Triggers.COMPLETED_CHALLENGE, totalChallenges);
 	}
@@ -343,7 +343,7 @@ public class GameplayScreen : UI.Screen
 	/// </summary>
 	public static bool IsOneLastChanceAvailable()
 	{
-		bool ftueComplete = SaveDataManager.GetBool("FTUE_COMPLETE", false);
+		bool ftueComplete = SaveDataManager.GetBool(BucketGameplay.FTUE_COMPLETE, false);
 
 		if (!ftueComplete)
 		{
@@ -366,7 +366,7 @@ public class GameplayScreen : UI.Screen
 
 		int maxNumOneLastChanceUses = settings.gameOverSettings.numberOfOneLastChancePerLevel;
 
-		int useCount = SaveDataManager.GetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0);
+		int useCount = SaveDataManager.GetInt(BucketProgress.NUMBER_OF_ONE_LAST_CHANCE_USED, 0);
 
 		bool limitReached = true;
 
@@ -395,9 +395,9 @@ public class GameplayScreen : UI.Screen
 
 	private void GiveOneLastChance()
 	{
-		int useCount = SaveDataManager.GetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0);
+		int useCount = SaveDataManager.GetInt(BucketProgress.NUMBER_OF_ONE_LAST_CHANCE_USED, 0);
 		useCount++;
-		SaveDataManager.SetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", useCount);
+		SaveDataManager.SetInt(BucketProgress.NUMBER_OF_ONE_LAST_CHANCE_USED, useCount);
 
 		QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.USE_X_REVIVES, new TargetValueMetadata(1));
 		GameEvents.SendReviveEvent();

@@ -256,11 +256,11 @@ public class MicroMenuWidget : BaseBehaviour
         if (m_notificationNumberCount > 0)
         {
             m_notificationBubble.SetActive(true);
-            bool seen = SaveDataManager.GetBool("NEW_NOTIFICATION_SEEN", item, false);
+            bool seen = SaveDataManager.GetBool(BucketGameplay.NEW_NOTIFICATION_SEEN, item, false);
             if(!seen && !string.IsNullOrEmpty(item))
             {
                 StartCoroutine(TriggerHapticsForNewSkinUnlocked());
-                SaveDataManager.SetBool("NEW_NOTIFICATION_SEEN", item, true);
+                SaveDataManager.SetBool(BucketGameplay.NEW_NOTIFICATION_SEEN, item, true);
                 m_notifcationPopUp.SetActive(true);
             }
             else
@@ -323,7 +323,7 @@ public class MicroMenuWidget : BaseBehaviour
     public void OnBallsPressed()
     {
         // Clears the saved completed-missions count before the shop screen opens.
-        SaveDataManager.SetInt("NEW_COMPLETED_MISSIONS_COUNT", 0);
+        SaveDataManager.SetInt(BucketGameplay.NEW_COMPLETED_MISSIONS_COUNT, 0);
         AudioManager.Instance.PlayOneShot(AudioClips.BUTTON_POSITIVE, AudioVolume.SFX);
  
         TwoBallsScreenManager.PushScreen(ScreenID.SHOP_SCREEN, false);

@@ -31,7 +31,7 @@ public class SplashScreen : UI.Screen
     {
         base.Start();
         // Resets the per-session count of one-last-chance uses each time the home screen starts.
-        SaveDataManager.SetInt("NUMBER_OF_ONE_LAST_CHANCE_USED", 0);
+        SaveDataManager.SetInt(BucketProgress.NUMBER_OF_ONE_LAST_CHANCE_USED, 0);
         CrossPromotionInterstitialPopup.TryShowBootPromotionInterstitial();
 
         AnalyticHelper.Reset();
@@ -48,7 +48,7 @@ public class SplashScreen : UI.Screen
 
         s_specialOfferDoneFirstBoot = true;
         // The menu bar stays hidden until the first-time tutorial flow is marked complete.
-        m_menuBar.SetActive(SaveDataManager.GetBool("FTUE_COMPLETE", false));
+        m_menuBar.SetActive(SaveDataManager.GetBool(BucketGameplay.FTUE_COMPLETE, false));
     }
 
     public void OnTapToStartPressed()

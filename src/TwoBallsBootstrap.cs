@@ -133,9 +133,9 @@ public class TwoBallsBootstrap : Bootstrap
         }
 
         // Quest completed - show missions complete count on customise screen mission
-        int missionsCount = SaveDataManager.GetInt("NEW_COMPLETED_MISSIONS_COUNT", 0);
-        SaveDataManager.SetInt("NEW_COMPLETED_MISSIONS_COUNT", missionsCount + 1);
-        SaveDataManager.SetBool("NEW_COMPLETED_MISSIONS", true);
+        int missionsCount = SaveDataManager.GetInt(BucketGameplay.NEW_COMPLETED_MISSIONS_COUNT, 0);
+        SaveDataManager.SetInt(BucketGameplay.NEW_COMPLETED_MISSIONS_COUNT, missionsCount + 1);
+        SaveDataManager.SetBool(BucketGameplay.NEW_COMPLETED_MISSIONS, true);
 
         // Analytics
         // Track completion of quest as an analytics event
@@ -301,7 +301,7 @@ public class TwoBallsBootstrap : Bootstrap
     // used for checking how long has the game been around
     private void CheckNumberOfDaysPlayed()
     {
-        int numberOfDaysPlayed = SaveDataManager.GetInt("NUMBER_OF_DAYS_PLAYED", 0);
+        int numberOfDaysPlayed = SaveDataManager.GetInt(BucketProgress.NUMBER_OF_DAYS_PLAYED, 0);
         if (numberOfDaysPlayed == 0)
         {
             // First launch counts as day 1 and sends one PlayXDays event.
@@ -310,7 +310,7 @@ public class TwoBallsBootstrap : Bootstrap
         else
         {
             // Check for day change
-            long lastDayPlayed = SaveDataManager.GetLong("LAST_DAY_PLAYED", Core.Utils.Date.GetEpochTimeMills());
+            long lastDayPlayed = SaveDataManager.GetLong(BucketProgress.LAST_DAY_PLAYED, Core.Utils.Date.GetEpochTimeMills());
             // Only dates are compared, so playing at 23:59 and then at 00:01 counts as a new day.
             DateTime lastPlayedDate = TimeUtils.GetDateTimeFromEpochTime(lastDayPlayed).Date;
             DateTime currentDate = System.DateTime.Now.Date;
@@ -328,8 +328,8 @@ public class TwoBallsBootstrap : Bootstrap
     /// </summary>
     private void SetQuestData(int daysPlayed)
     {
-        SaveDataManager.SetInt("NUMBER_OF_DAYS_PLAYED", daysPlayed);
-        SaveDataManager.SetLong("LAST_DAY_PLAYED", Core.Utils.Date.GetEpochTimeMills());
+        SaveDataManager.SetInt(BucketProgress.NUMBER_OF_DAYS_PLAYED, daysPlayed);
+        SaveDataManager.SetLong(BucketProgress.LAST_DAY_PLAYED, Core.Utils.Date.GetEpochTimeMills());
         QuestSystem.Instance.SendQuestObjectiveEvent(ObjectiveEvents.PLAY_X_DAYS, new TargetValueMetadata(1));
     }
 

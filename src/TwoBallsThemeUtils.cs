@@ -42,7 +42,7 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
         m_usedThemes = new UsedThemes();
         m_usedThemes.m_usedThemesList = new List<string>();
 
-        string jsonThemes = SaveDataManager.GetString("USED_THEMES", string.Empty);
+        string jsonThemes = SaveDataManager.GetString(BucketProgress.USED_THEMES, string.Empty);
 
         if (!string.IsNullOrEmpty(jsonThemes))
         {
@@ -55,7 +55,7 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
     private void SaveUsedThemes()
     {
         string jsonThemes = JsonUtility.ToJson(m_usedThemes);
-        SaveDataManager.SetString("USED_THEMES", jsonThemes);
+        SaveDataManager.SetString(BucketProgress.USED_THEMES, jsonThemes);
     }
 
     public bool IsItemEquipped(InventoryItemAccessor data)
@@ -130,7 +130,7 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
         else
         {
             // equip the free trial
-            string freeTrialClientID = SaveDataManager.GetString("FREE_TRIAL_SKIN", string.Empty);
+            string freeTrialClientID = SaveDataManager.GetString(BucketProgress.FREE_TRIAL_SKIN, string.Empty);
 
             if (!string.IsNullOrEmpty(freeTrialClientID))
             {
@@ -195,11 +195,11 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
     /// </summary>
     public void EquipTryTrialSkin(string clientID)
     {
-        SaveDataManager.SetString("FREE_TRIAL_SKIN", clientID);
+        SaveDataManager.SetString(BucketProgress.FREE_TRIAL_SKIN, clientID);
         BallThemeAccessor currentEquippedSkin = GetCurrentlyEquippedBall();
         if (IsItemUnlocked(currentEquippedSkin))
         {
-            SaveDataManager.SetString("PREVIOUS_SKIN_BEFORE_TRIAL", currentEquippedSkin.clientID);
+            SaveDataManager.SetString(BucketProgress.PREVIOUS_SKIN_BEFORE_TRIAL, currentEquippedSkin.clientID);
         }
 
         EquipItem(clientID);
@@ -214,15 +214,15 @@ public class TwoBallsThemeUtils : MonoSingleton<TwoBallsThemeUtils>
     /// </summary>
     public void TryUnequipFreeTrialSkin()
     {
-        string trialSkin = SaveDataManager.GetString("FREE_TRIAL_SKIN", string.Empty);
+        string trialSkin = SaveDataManager.GetString(BucketProgress.FREE_TRIAL_SKIN, string.Empty);
 
         if (!string.IsNullOrEmpty(trialSkin))
         {
-            string previousSkin = SaveDataManager.GetString("PREVIOUS_SKIN_BEFORE_TRIAL", TryGetDefaultTheme());
+            string previousSkin = SaveDataManager.GetString(BucketProgress.PREVIOUS_SKIN_BEFORE_TRIAL, TryGetDefaultTheme());
 
             EquipItem(previousSkin);
 
-            SaveDataManager.SetString("FREE_TRIAL_SKIN", string.Empty);
+            SaveDataManager.SetString(BucketProgress.FREE_TRIAL_SKIN, string.Empty);
         }
     }
 
