@@ -4,7 +4,6 @@ using KangaRequests;
 using Kanga;
 using Core.Utils;
 using TwoBallsRequest;
-using System;
 using TwoBallsServerObject;
 
 /// <summary>

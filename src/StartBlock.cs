@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Core.Utils;
 using TwoBallsServerObject;
 
 public class StartBlock : MonoBehaviour

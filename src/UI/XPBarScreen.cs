@@ -1,4 +1,3 @@
-using Core.Utils;
 using KangaObjects;
 using UnityEngine;
 using Kanga;
